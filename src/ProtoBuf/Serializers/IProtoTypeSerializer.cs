@@ -1,0 +1,21 @@
+using ProtoBuf.Meta;
+
+namespace ProtoBuf.Serializers
+{
+    internal interface IProtoTypeSerializer : IProtoSerializer
+    {
+        bool HasCallbacks(TypeModel.CallbackType callbackType);
+        bool CanCreateInstance();
+        object CreateInstance(ProtoReader source);
+        void Callback(object value, TypeModel.CallbackType callbackType, SerializationContext context);
+    }
+
+    /// <summary>
+    /// This exposes an IProtoSerializer through a property instead of implementing that interface
+    /// itself.
+    /// </summary>
+    internal interface ISerializerProxy
+    {
+        IProtoSerializer Serializer { get; }
+    }
+}
