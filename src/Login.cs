@@ -30,6 +30,8 @@ public class Login : MonoBehaviour
         MsgHandler.instance.Init();
 
         NetWorkModuleHelper nwm = SingletonForMono<NetWorkModuleHelper>.Instance;
+        LuaManager.getInstance().reloadLua(false);
+        SingletonForMono<UserDataAnalysisProxy>.Instance.initSDK();
     }
 
     public void ReqHttpLogin()
@@ -43,7 +45,7 @@ public class Login : MonoBehaviour
 
     public static WWWForm createLoginForm() {
         WWWForm form = new WWWForm();
-        form.AddField("c", (int)market_cmd.CSLogin);
+        form.AddField("c", (int)MsgType.UserLogin);
         form.AddField("a", Globals.account);
         form.AddField("n", System.Uri.EscapeDataString(Globals.charName));
         string pwd = "";
@@ -55,7 +57,7 @@ public class Login : MonoBehaviour
         form.AddField("phonetype", System.Uri.EscapeDataString(SystemInfo.deviceModel));
         form.AddField("switchacc", "0");
 
-        string msgMd5 = Globals.ToMd5(Globals._Md5Key + (int)market_cmd.CSLogin);
+        string msgMd5 = Globals.ToMd5(Globals._Md5Key + (int)MsgType.UserLogin);
         form.AddField("sign", System.Uri.EscapeDataString(msgMd5));
         form.AddField("openid", System.Uri.EscapeDataString(string.Empty));
 
@@ -77,7 +79,7 @@ public class Login : MonoBehaviour
         }
         else {
             UMessage uMsg = UMessage.ParseHttp(login_result.bytes, login_result.bytes.Length);
-            if (uMsg.MsgCmd == (byte)Cmd.ERR) {
+            if (uMsg.MsgCmd == (byte)MsgType.MsgError) {
                 SampleDebuger.LogError("Login.httpLogin: error 登陆失败 account: " + Globals.account);
                 loginFailTips();
             }
@@ -97,21 +99,21 @@ public class Login : MonoBehaviour
 	IEnumerator RequestEnterGateway(){
 		//其他数据，会从这里的POST，原理和上面一样
         WWWForm form = new WWWForm();
-        form.AddField("c", (int)Cmd.GATEWAY);
+        form.AddField("c", (int)MsgType.ReqConGateWay);
         form.AddField("ver", System.Uri.EscapeDataString("1"));
         form.AddField("model", "5");
         form.AddField("map", string.Empty);
         form.AddField("ticketnum", "0");
         form.AddField("teamid", "0");
         form.AddField("match", "0");
-        string msgMd5 = Globals.ToMd5(Globals._Md5Key + (int)Cmd.GATEWAY);
+        string msgMd5 = Globals.ToMd5(Globals._Md5Key + (int)MsgType.ReqConGateWay);
         form.AddField("sign", System.Uri.EscapeDataString(msgMd5));
         form.AddField("param", System.Uri.EscapeDataString("0"));
 
         WWW login_gateway = new WWW(Globals._url, form.data,Globals.cookies);
 		yield return login_gateway;
         UMessage msg = UMessage.ParseHttp(login_gateway.bytes, login_gateway.bytes.Length);
-        if (msg.MsgCmd == (byte)Cmd.ERR) {
+        if (msg.MsgCmd == (byte)MsgType.MsgError) {
             SampleDebuger.LogError("Login.RequestEnterGateway: error 登陆失败 account: " + Globals.account);
             yield break;
         }

@@ -1,0 +1,6 @@
+/// <summary>
+/// The kind of Lua binding LuaManager.luaType names.
+/// </summary>
+public enum GameLuaType
+{
+}
