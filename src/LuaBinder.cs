@@ -9,5 +9,6 @@ public static class LuaBinder
 	public static void Bind(LuaState L)
 	{
 		LuaAdapterMgrWrap.Register(L);
+		HttpWrap.Register(L);
 	}
 }

@@ -161,7 +161,9 @@ namespace Net
                 // handles the Connect case.
                 recvArgs.UserToken = this;
                 recvArgs.RemoteEndPoint = ipEnd;
-                socket.ConnectAsync(recvArgs);
+                // A connect that finished at once raises no Completed event, so it is handled here.
+                if (!socket.ConnectAsync(recvArgs))
+                    socket_recv_process(this, recvArgs);
             }
             catch (Exception err)
             {

@@ -19,6 +19,11 @@ namespace LuaInterface
 
 	public static class LuaDLL
 	{
+		public static int lua_gettop(IntPtr L)
+		{
+			return Raw.FromIntPtr(L).GetTop();
+		}
+
 		public static double luaL_checknumber(IntPtr L, int pos)
 		{
 			Raw K = Raw.FromIntPtr(L);
@@ -102,6 +107,21 @@ namespace LuaInterface
 				throw ArgError(K, pos, "function");
 			}
 			return (LuaFunction)LuaState.Get(L).ToObject(K, pos);
+		}
+
+		public static LuaTable CheckLuaTable(IntPtr L, int pos)
+		{
+			Raw K = Raw.FromIntPtr(L);
+			LuaType t = K.Type(pos);
+			if (t == LuaType.Nil)
+			{
+				return null;
+			}
+			if (t != LuaType.Table)
+			{
+				throw ArgError(K, pos, "table");
+			}
+			return (LuaTable)LuaState.Get(L).ToObject(K, pos);
 		}
 
 		public static object CheckUnityObject(IntPtr L, int pos, Type type)
