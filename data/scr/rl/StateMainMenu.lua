@@ -12,6 +12,7 @@ function StateMainMenu.onHallUI(go)
     StateMainMenu.ui = go
     print("StateMainMenu: " .. go.name .. " created")
     NetManager.register(ReqSetGuideId, function(buffer)
+        StateMainMenu.guide = buffer
         print("StateMainMenu: guide saved, " .. buffer)
     end)
     NetManager.register(RetPlayerLogin, function(buffer)
@@ -58,6 +59,7 @@ function StateMainMenu.onHeroToggle(isOn)
 end
 
 function StateMainMenu.toOnlineMode()
+    StateMainMenu.online = true
     print("StateMainMenu.toOnlineMode")
 end
 
