@@ -39,6 +39,7 @@ public static class World
             File.Copy(file, to);
         }
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+        AppDomain.CurrentDomain.ProcessExit += (object sender, EventArgs e) => Directory.Delete(dataPath, true);
         SceneManager.sceneLoaded += (Scene scene, LoadSceneMode mode) => Scenes.build(scene.name, buttons);
         Application.logMessageReceived += (string condition, string stackTrace, LogType type) =>
         {
