@@ -28,9 +28,7 @@ public static class World
     [ModuleInitializer]
     internal static void init()
     {
-        string repo = AppContext.BaseDirectory;
-        while (!Directory.Exists(Path.Combine(repo, "data", "scr")))
-            repo = Path.GetDirectoryName(repo.TrimEnd('/'));
+        string repo = Path.GetDirectoryName(Path.GetDirectoryName(sourcePath()));
         dataPath = Path.Combine(Path.GetTempPath(), "gamedata-" + Guid.NewGuid().ToString("N"));
         foreach (string file in Directory.GetFiles(Path.Combine(repo, "data"), "*", SearchOption.AllDirectories))
         {
@@ -46,6 +44,11 @@ public static class World
             lock (logs)
                 logs.Add(type + ": " + condition);
         };
+    }
+
+    static string sourcePath([CallerFilePath] string path = null)
+    {
+        return path;
     }
 
     /// <summary>

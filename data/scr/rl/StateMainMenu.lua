@@ -22,14 +22,16 @@ function StateMainMenu.onHallUI(go)
     LuaAdapterMgr.findAndsetButton(go, "RoomBtn", StateMainMenu.onRoomBtn)
     LuaAdapterMgr.findAndsetButton(go, "GuideBtn", StateMainMenu.onGuideBtn)
     LuaAdapterMgr.findAndsetButton(go, "FriendBtn", StateMainMenu.onFriendBtn)
-    LuaAdapterMgr.findAndsetButton(go, "LoginBtn", LuaAdapterMgr.toLogin)
+    LuaAdapterMgr.findAndsetButton(go, "LoginBtn", function() LuaAdapterMgr.toLogin() end)
     LuaAdapterMgr.findAndSetPressButton(go, "TalkBtn", function(isPress)
+        StateMainMenu.talking = isPress
         print("StateMainMenu: talk pressed " .. tostring(isPress))
     end)
     LuaAdapterMgr.findAndSetToggle(go, "HeroToggle", StateMainMenu.onHeroToggle)
     local icon = go.transform:Find("Icon")
     LuaAdapterMgr.setImageSprite(icon:GetComponent(Image), "Common/Icon_1")
     local corners = LuaAdapterMgr.rectToTargetTrans(icon, go.transform)
+    StateMainMenu.iconCorners = corners
     print(string.format("StateMainMenu: icon from (%g, %g) to (%g, %g)", corners[0].x, corners[0].y, corners[2].x, corners[2].y))
     local modelRoot = go.transform:Find("ModelRoot").gameObject
     LuaAdapterMgr.loadGameObject("Hero/hero", modelRoot, function(model)

@@ -1,0 +1,170 @@
+extern alias server;
+// Jobs 5 to 9: the Lua host, the Lua adapter API, server messages to Lua, HTTP requests, the room
+// link.
+using System;
+using System.IO;
+using LuaInterface;
+using Net;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class LuaTests : IDisposable
+{
+    public LuaTests()
+    {
+        World.reset();
+    }
+
+    public void Dispose()
+    {
+        World.reset();
+    }
+
+    static LuaScriptMgr mgr
+    {
+        get { return LuaManager.getInstance().mgr; }
+    }
+
+    [Fact]
+    public void LuaManagerRunsTheScriptsOfTheDataPath()
+    {
+        LuaManager lua = LuaManager.getInstance();
+        Assert.Null(lua.callFunction("StateMgr.toHall"));
+        lua.reloadLua(false);
+        Assert.IsType<LuaFunction>(World.lua("StateMgr.toHall"));
+
+        Directory.CreateDirectory(Path.Combine(World.dataPath, "scr", "ol"));
+        File.WriteAllText(Path.Combine(World.dataPath, "scr", "ol", "opt.lua"),
+            "Opt = { n = 2 }\nfunction Opt.add(self, x) return self.n + x end\nfunction Opt.twice(x) return x * 2 end\n");
+        Assert.True(lua.loadOptionalLuaFile("opt.lua"));
+        Assert.False(lua.loadOptionalLuaFile("missing.lua"));
+        Assert.Equal(42.0, lua.callFunction("Opt.twice", 21)[0]);
+        Assert.Equal(8.0, lua.getFunction("Opt.twice").Call(4)[0]);
+        // The table is passed on as self.
+        Assert.Equal(5.0, lua.callObjFunc("add", World.lua("Opt"), 3));
+        Assert.Contains("stack traceback", LuaManager.PrintTraceback());
+        lua.luaGC();
+        Assert.Equal(2.0, lua.callFunction("Opt.twice", 1)[0]);
+
+        lua.Destroy();
+        Assert.Null(LuaManager.getInstance().mgr);
+        Assert.Null(LuaManager.getInstance().callFunction("Opt.twice", 1));
+    }
+
+    [Fact]
+    public void TheLuaHallUsesEachAdapterFunction()
+    {
+        World.toHall();
+        GameObject hall = World.ui("UI_Hall(Clone)");
+        Assert.True(World.run(() => null != hall.GetComponentInChildren<CloakingSet>(true)));
+        // loadGameObject put the model under ModelRoot, and setSameTransParent moved it beside it.
+        Assert.Equal(hall.transform, hall.GetComponentInChildren<CloakingSet>(true).transform.parent);
+        Assert.Equal("Icon_1", hall.transform.Find("Icon").GetComponent<Image>().sprite.name);
+        Vector2[] corners = (Vector2[])World.lua("StateMainMenu.iconCorners");
+        Assert.Equal(new Vector2(150, 50), corners[0]);
+        Assert.Equal(new Vector2(250, 150), corners[2]);
+
+        Program.click(World.ui("UI_Hall(Clone)/GuideBtn"));
+        Assert.True(World.run(() => "guide=1".Equals(World.lua("StateMainMenu.guide"))));
+        Program.click(World.ui("UI_Hall(Clone)/FriendBtn"));
+        Assert.True(World.run(() => World.serverLogged("<- 27 GReqFriendList")));
+        GameObject talk = World.ui("UI_Hall(Clone)/TalkBtn");
+        Program.press(talk, Vector2.zero, true);
+        Assert.Equal(true, World.lua("StateMainMenu.talking"));
+        Program.press(talk, Vector2.zero, false);
+        Assert.Equal(false, World.lua("StateMainMenu.talking"));
+        Program.click(World.ui("UI_Hall(Clone)/HeroToggle"));
+        Assert.Equal(2u, PlayerMgr.Instance.heroId);
+        System.Reflection.FieldInfo shown = typeof(LuaAdapterMgr).GetField("_heroModel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+        Assert.True(World.run(() => null != shown.GetValue(null) && ((GameObject)shown.GetValue(null)).transform.position == new Vector3(0, 0, 2)));
+
+        Program.click(World.ui("UI_Hall(Clone)/LoginBtn"));
+        Assert.True(World.run(() => World.inScene("Login")));
+        Assert.Null(LSingleton<TcpHelper>.Instance.GetTcpConnection(EConnectType.World).currentSocket);
+    }
+
+    [Fact]
+    public void AWrongCallFromLuaRaisesALuaError()
+    {
+        LuaManager.getInstance().reloadLua(false);
+        LuaException e = Assert.Throws<LuaException>(() => mgr.DoString("LuaAdapterMgr.toLogin(1)"));
+        Assert.Contains("wrong number of arguments: 0 expected, got 1", e.Message);
+        object[] ret = mgr.DoString("return pcall(LuaAdapterMgr.setButton, 'not a button', print)");
+        Assert.Equal(false, ret[0]);
+        Assert.Contains("bad argument #1 (Button expected", (string)ret[1]);
+        Assert.Throws<LuaException>(() => mgr.DoString("Http.SendFromLua(12, {}, 3)"));
+    }
+
+    [Fact]
+    public void MessagesWithNoHandlerReachLuaWithTheirIdBytesAndTime()
+    {
+        World.toHall();
+        Program.click(World.ui("UI_Hall(Clone)/RoomBtn"));
+        Assert.True(World.run(() => true.Equals(World.lua("StateMainMenu.inRoom"))));
+        mgr.DoString("NetManager.register(70, function(buffer, time) Got = { size = #buffer, time = time } end)");
+        long sent = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+        // The room's answer to BeginGame has no C# handler outside a fight.
+        UMessage msg = UMessagePool.Instance.getMsg();
+        msg.WriteHead((ushort)usercmd.SceneCmd.BeginGame);
+        LSingleton<TcpHelper>.Instance.Send(EConnectType.Room, msg);
+        Assert.True(World.run(() => null != World.lua("Got")));
+        Assert.True((double)World.lua("Got.size") > 10);
+        Assert.InRange((double)World.lua("Got.time"), sent, sent + 5000);
+        CombatNetworkHelper.clear();
+    }
+
+    [Fact]
+    public void HttpRepliesOfCommandZeroWarnAndOfCommandFourLogInAgainAndResend()
+    {
+        World.toHall();
+        Globals._url = "http://127.0.0.1:1/";
+        mgr.DoString("Http.SendFromLua(12)");
+        Assert.True(World.run(() => null != World.ui("UI_WarningBox(Clone)")));
+        Assert.Equal("网络异常！请检查您的网络连接", World.ui("UI_WarningBox(Clone)/Content").GetComponent<Text>().text);
+
+        server::GameServer.Server shortLived = World.newServer(TimeSpan.FromMilliseconds(300));
+        try
+        {
+            Globals._url = shortLived.HttpUrl;
+            mgr.DoString("Http.SendFromLua(12, { guide = 2 })");
+            Assert.True(World.run(() => "guide=2".Equals(World.lua("StateMainMenu.guide"))));
+            System.Threading.Thread.Sleep(400);
+            mgr.DoString("Http.SendFromLua(12, { guide = 3 })");
+            Assert.True(World.run(() => "guide=3".Equals(World.lua("StateMainMenu.guide"))));
+            Assert.True(World.logged("消息id: = 12 失败"));
+            Assert.True(World.serverLogged("-> 4 MsgError RetCode=5"));
+        }
+        finally
+        {
+            shortLived.Stop();
+        }
+    }
+
+    [Fact]
+    public void TheRoomLinkLogsInWarnsOnAnErrorAndOnceOnADrop()
+    {
+        World.toHall();
+        Program.click(World.ui("UI_Hall(Clone)/RoomBtn"));
+        Assert.True(World.run(() => true.Equals(World.lua("StateMainMenu.inRoom"))));
+        Assert.Equal("127.0.0.1:" + World.server.RoomPort, Globals.room_address);
+
+        World.server.DropLinks();
+        Assert.True(World.run(() => null != World.ui("UI_WarningBox(Clone)") && World.ui("UI_WarningBox(Clone)").activeSelf));
+        GameObject box = World.ui("UI_WarningBox(Clone)");
+        Assert.Equal("网络异常！请检查您的网络连接", box.transform.Find("Content").GetComponent<Text>().text);
+        Program.click(box.transform.Find("Btn_OK").gameObject);
+        Assert.Equal(false, World.lua("StateMainMenu.inRoom"));
+
+        // A wrong key: the room answers its error message; the link was not logged in, so its drop
+        // warns no more.
+        Globals.room_login_key = "wrong";
+        LSingleton<TcpHelper>.Instance.ConnectServer(EConnectType.Room);
+        Assert.True(World.run(() => box.activeSelf));
+        Assert.StartsWith("网络异常！请检查您的网络连接\n如连接正常", box.transform.Find("Content").GetComponent<Text>().text);
+        Program.click(box.transform.Find("Btn_OK").gameObject);
+        World.server.DropLinks();
+        World.run(() => false, 0.5f);
+        Assert.False(box.activeSelf);
+    }
+}
