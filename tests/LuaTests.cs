@@ -115,6 +115,43 @@ public class LuaTests : IDisposable
     }
 
     [Fact]
+    public void UMessageFramesTheLengthTheIdAndTheBody()
+    {
+        UMessage msg = UMessagePool.Instance.getMsg();
+        msg.WriteHead(0x0141);
+        msg.WriteProto(new usercmd.GatePlayerData { UserId = 7, Name = "n", Model = 3 });
+        int bodyLength = msg.Length - UMessage.HEAD_SIZE;
+        Assert.Equal(new byte[] { (byte)bodyLength, 0, 0x41, 0x01 }, msg.Buffer[0..4]);
+
+        UMessage read = UMessage.Parse(msg.Buffer, msg.Length);
+        read.ReadHead();
+        Assert.Equal(0x0141, read.MsgId);
+        Assert.Equal(0x41, read.MsgCmd);
+        Assert.Equal("n", read.ReadProto<usercmd.GatePlayerData>().Name);
+        int length;
+        byte[] body = read.ReadBytes(out length);
+        Assert.Equal(bodyLength, length);
+        Assert.Equal(msg.Buffer[4..(4 + length)], body[0..length]);
+
+        // A failed request gives no bytes: command 0, no body.
+        UMessage empty = UMessage.ParseHttp(new byte[0], 0);
+        Assert.Equal(0, empty.MsgCmd);
+        Assert.Null(empty.ReadBytes(out length));
+
+        // A gzip body is inflated and the header's length follows.
+        MemoryStream zipped = new MemoryStream();
+        using (System.IO.Compression.GZipStream zip = new System.IO.Compression.GZipStream(zipped, System.IO.Compression.CompressionMode.Compress, true))
+            zip.Write(msg.Buffer, 4, bodyLength);
+        UMessage packed = UMessagePool.Instance.getMsg();
+        packed.WriteHead(14);
+        packed.WriteBytes(zipped.ToArray(), (int)zipped.Length);
+        UMessage inflated = UMessage.ParseHttp(packed.Buffer, packed.Length);
+        Assert.Equal(14, inflated.MsgId);
+        Assert.Equal(bodyLength, inflated.Buffer[0]);
+        Assert.Equal(7UL, inflated.ReadProto<usercmd.GatePlayerData>().UserId);
+    }
+
+    [Fact]
     public void HttpRepliesOfCommandZeroWarnAndOfCommandFourLogInAgainAndResend()
     {
         World.toHall();
