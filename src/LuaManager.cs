@@ -108,7 +108,8 @@ public sealed class LuaManager
             loadLuaFileOnInitial();
             if (flag)
             {
-                foreach (KeyValuePair<string, string> pair in loadedOptionLuaFileList)
+                // A copy: loading a file adds to the list.
+                foreach (KeyValuePair<string, string> pair in new List<KeyValuePair<string, string>>(loadedOptionLuaFileList))
                 {
                     loadOptionalLuaFile(pair.Value);
                 }

@@ -47,6 +47,10 @@ public class LuaTests : IDisposable
         lua.luaGC();
         Assert.Equal(2.0, lua.callFunction("Opt.twice", 1)[0]);
 
+        // Asked to, a rebuilt state runs the optional scripts again.
+        lua.Destroy();
+        lua.reloadLua(true);
+        Assert.Equal(2.0, lua.callFunction("Opt.twice", 1)[0]);
         lua.Destroy();
         Assert.Null(LuaManager.getInstance().mgr);
         Assert.Null(LuaManager.getInstance().callFunction("Opt.twice", 1));
