@@ -44,6 +44,7 @@ public class ImageElapse : MonoBehaviour
                     if (!_inited || elapseImage.fillAmount < value)
                     {
                         _inited = true;
+                        _elapsing = false;
                         elapseImage.fillAmount = value;
                     }
                     else

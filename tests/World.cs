@@ -91,7 +91,15 @@ public static class World
                 UnityEngine.Object.DestroyImmediate(((Component)o).gameObject);
         }
         SceneManager.LoadScene("Empty");
+        // The closed links' last messages come from the socket threads; none reach the next test.
         LSingleton<TcpHelper>.Instance.OnDestroy();
+        Thread.Sleep(50);
+        foreach (int type in new[] { EConnectType.World, EConnectType.Room })
+        {
+            if (LSingleton<TcpHelper>.Instance.lockExecCallbkQue.ContainsKey(type))
+                LSingleton<TcpHelper>.Instance.clearExecuteQueue(type);
+        }
+        LSingleton<TcpHelper>.Instance.netStateCallbackQue.Clear();
         LuaManager.getInstance().Destroy();
         LockstepMgr.instance.destroy();
         TimerHeap.Reset();

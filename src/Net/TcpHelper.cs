@@ -40,6 +40,14 @@ namespace Net
 
 		public void clearExecuteQueue(int type)
 		{
+			lock (this.lockExecCallbkQue[type])
+			{
+				Queue<ExecuteCallback> queue;
+				if (this.executeCallbackQue.TryGetValue(type, out queue))
+				{
+					queue.Clear();
+				}
+			}
 		}
 
 		/// <summary>
