@@ -138,7 +138,7 @@ public class CombatMgr : MonoBehaviour
 
 
         //开始回合读条
-        if (!readying && mgr.serverFrameCount == 2)
+        if (!readying && mgr.serverFrameCount >= 2)
         {
             readying = true;
             CombatUI.instance.showReadyCD();

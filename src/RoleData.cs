@@ -261,9 +261,12 @@ public class SkillCast
         return cfgData.range;
     }
 
+    /// <summary>
+    /// Cast at a point: a projectile or a column strike.
+    /// </summary>
     public bool isTargetSkill()
     {
-        return cfgData.kind == 0;
+        return cfgData.kind != 2;
     }
 
     public bool isPosputSkill()
@@ -286,7 +289,7 @@ public class SkillCast
             else
                 debuffs.Add(buff);
         }
-        if (isTargetSkill())
+        if (cfgData.kind == 0)
         {
             LockstepMgr.instance.addProjectile(new ProjectileCtrl(_owner, pos, cfgData.damage, debuffs));
         }

@@ -135,8 +135,8 @@ public class testPhysics : MonoBehaviour
     {
         foreach (var node in colliderNodes)
         {
-            node.simulate();
             (node.root as ColliderTest).simulate();
+            node.simulate();
         }
         // k numbers every pair, active or not, so a given node pair always maps to the same cached
         // CollisionPair.
