@@ -155,6 +155,22 @@ public class CombatTests : IDisposable
     }
 
     [Fact]
+    public void ADroppedRoomLinkInAFightWarnsAndGoesBackToTheHall()
+    {
+        World.toHall();
+        Program.click(World.ui("UI_Hall(Clone)/RoomBtn"));
+        Assert.True(World.run(() => true.Equals(World.lua("StateMainMenu.inRoom"))));
+        CombatModel.curCombatType = CombatType.PVP_1V1_URF;
+        LoadSceneUtil.Instance.loadSceneAct("Combat", null);
+        Assert.True(World.run(() => CombatMgr.instance && CombatMgr.instance.isReady, 20));
+        World.server.DropLinks();
+        Assert.True(World.run(() => null != World.ui("UI_WarningBox(Clone)") && World.ui("UI_WarningBox(Clone)").activeSelf));
+        Program.click(World.ui("UI_WarningBox(Clone)/Btn_OK"));
+        Assert.True(World.run(() => World.inScene("Hall")));
+        Assert.Equal(true, World.lua("StateMainMenu.inRoom"));
+    }
+
+    [Fact]
     public void TheRobotsTreeDrivesItsRoleThroughTheFrames()
     {
         LockstepMgr mgr = pve();
