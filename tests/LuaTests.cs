@@ -83,6 +83,19 @@ public class LuaTests : IDisposable
         System.Reflection.FieldInfo shown = typeof(LuaAdapterMgr).GetField("_heroModel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
         Assert.True(World.run(() => null != shown.GetValue(null) && ((GameObject)shown.GetValue(null)).transform.position == new Vector3(0, 0, 2)));
 
+        // The setters, called from Lua on components, replace the find-and-set handlers.
+        mgr.DoString(@"local hall = StateMainMenu.ui.transform
+            local function of(name, type) return hall:Find(name):GetComponent(luanet.ctype(luanet.import_type(type))) end
+            LuaAdapterMgr.setButton(of('GuideBtn', 'UnityEngine.UI.Button'), function() Set = 'button' end)
+            LuaAdapterMgr.setPressButton(of('TalkBtn', 'PressButton'), function(isPress) Set = 'press ' .. tostring(isPress) end)
+            LuaAdapterMgr.setToggle(of('HeroToggle', 'UnityEngine.UI.Toggle'), function(isOn) Set = 'toggle ' .. tostring(isOn) end)");
+        Program.click(World.ui("UI_Hall(Clone)/GuideBtn"));
+        Assert.Equal("button", World.lua("Set"));
+        Program.press(talk, Vector2.zero, true);
+        Assert.Equal("press true", World.lua("Set"));
+        Program.click(World.ui("UI_Hall(Clone)/HeroToggle"));
+        Assert.Equal("toggle false", World.lua("Set"));
+
         Program.click(World.ui("UI_Hall(Clone)/LoginBtn"));
         Assert.True(World.run(() => World.inScene("Login")));
         Assert.Null(LSingleton<TcpHelper>.Instance.GetTcpConnection(EConnectType.World).currentSocket);
