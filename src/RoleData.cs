@@ -236,24 +236,41 @@ public class RoleData : ColliderRoot
 }
 
 /// <summary>
-/// A role's skill: its row, the point it was last cast at and when it is ready again.
+/// What a skill and a rune share: their caster and the cooldown, in frames scaled by the combat
+/// type's multipleCD.
 /// </summary>
-public class SkillCast
+public abstract class CastCooldown
 {
-    public SkillConfigData cfgData;
-    public Vector2d targetPos;
-    private RoleData _owner;
+    protected RoleData _owner;
     private int _readyFrame;
 
-    public SkillCast(RoleData owner, SkillConfigData cfg)
+    protected CastCooldown(RoleData owner)
     {
         _owner = owner;
-        cfgData = cfg;
     }
 
     public bool isReady()
     {
         return LockstepMgr.instance.frameCount >= _readyFrame;
+    }
+
+    protected void startCooldown(int cdFrames)
+    {
+        _readyFrame = LockstepMgr.instance.frameCount + (int)(cdFrames * CombatModel.multipleCD());
+    }
+}
+
+/// <summary>
+/// A role's skill: its row, the point it was last cast at and when it is ready again.
+/// </summary>
+public class SkillCast : CastCooldown
+{
+    public SkillConfigData cfgData;
+    public Vector2d targetPos;
+
+    public SkillCast(RoleData owner, SkillConfigData cfg) : base(owner)
+    {
+        cfgData = cfg;
     }
 
     public long getRange()
@@ -280,7 +297,7 @@ public class SkillCast
     public void cast(Vector2d pos)
     {
         targetPos = pos;
-        _readyFrame = LockstepMgr.instance.frameCount + (int)(cfgData.cdFrames * CombatModel.multipleCD());
+        startCooldown(cfgData.cdFrames);
         List<BuffConfigData> debuffs = new List<BuffConfigData>();
         foreach (BuffConfigData buff in cfgData.buffs)
         {
@@ -308,26 +325,18 @@ public class SkillCast
 /// <summary>
 /// A role's rune: a buff for itself and, for some, the cleaning of its debuffs.
 /// </summary>
-public class RuneCast
+public class RuneCast : CastCooldown
 {
     public RuneConfigData cfgData;
-    private RoleData _owner;
-    private int _readyFrame;
 
-    public RuneCast(RoleData owner, RuneConfigData cfg)
+    public RuneCast(RoleData owner, RuneConfigData cfg) : base(owner)
     {
-        _owner = owner;
         cfgData = cfg;
-    }
-
-    public bool isReady()
-    {
-        return LockstepMgr.instance.frameCount >= _readyFrame;
     }
 
     public void cast()
     {
-        _readyFrame = LockstepMgr.instance.frameCount + (int)(cfgData.cdFrames * CombatModel.multipleCD());
+        startCooldown(cfgData.cdFrames);
         if (0 != cfgData.buffId)
             _owner.addBuff(BuffConfigData.get(cfgData.buffId));
         if (cfgData.cleanDebuff)
