@@ -33,9 +33,8 @@ public static class Program
             case "offline":
             case "hall":
             case "pvp":
-                return login(mode);
             case "combat":
-                return combat();
+                return login(mode);
             case "physics":
                 return physics();
             case "effects":
@@ -80,21 +79,29 @@ public static class Program
             ExecuteEvents.Execute(go, data, ExecuteEvents.pointerUpHandler);
     }
 
+    /// <summary>
+    /// A control of the hall on show (each visit to the hall makes a new one), or null.
+    /// </summary>
     static GameObject hallChild(string name)
     {
-        Transform child = UIMgr.canvasRoot.Find("UI_Hall(Clone)/" + name);
-        return null == child ? null : child.gameObject;
+        for (int i = UIMgr.canvasRoot.childCount - 1; i > -1; i--)
+        {
+            Transform ui = UIMgr.canvasRoot.GetChild(i);
+            if (ui.name == "UI_Hall(Clone)" && ui.gameObject.activeSelf)
+                return ui.Find(name).gameObject;
+        }
+        return null;
     }
 
     /// <summary>
-    /// The Login scene: the login button (or the offline one), then the hall; hall and pvp go on
-    /// to the hall's menus.
+    /// The Login scene: the login button (or the offline one), then the hall; hall, pvp and combat
+    /// go on to the hall's menus.
     /// </summary>
     static int login(string mode)
     {
         SceneManager.LoadScene("Login");
         runUntil(() => false, 0.2f);
-        click(buttons[mode == "offline" ? "OfflineBtn" : "LoginBtn"].gameObject);
+        click(buttons[mode == "offline" || mode == "combat" ? "OfflineBtn" : "LoginBtn"].gameObject);
         if (!runUntil(() => inScene("Hall") && null != hallChild("RoomBtn"), 10))
         {
             Transform box = UIMgr.canvasRoot.Find("UI_ConfirmBox(Clone)");
@@ -120,6 +127,12 @@ public static class Program
         {
             return pvp();
         }
+        if (mode == "combat")
+        {
+            runUntil(() => false, 0.5f);
+            click(hallChild("PVEBtn"));
+            return fight();
+        }
         return 0;
     }
 
@@ -136,42 +149,30 @@ public static class Program
         press(talk, Vector2.zero, false);
         click(hallChild("HeroToggle"));
         runUntil(() => false, 1);
-        click(hallChild("RoomBtn"));
-        runUntil(() => false, 2);
     }
 
     /// <summary>
-    /// From the hall into a room, then the fight over the room link.
+    /// From the hall into a room; the hall starts the fight over the room link once the room
+    /// login is back.
     /// </summary>
     static int pvp()
     {
         runUntil(() => false, 0.5f);
         click(hallChild("RoomBtn"));
-        if (!runUntil(() => null != Globals.room_login_key && true.Equals(LuaManager.getInstance().mgr.lua.GetObject("StateMainMenu.inRoom")), 5))
-        {
-            Console.WriteLine("no room");
-            return 1;
-        }
-        CombatModel.curCombatType = CombatType.PVP_1V1_URF;
-        LoadSceneUtil.Instance.loadSceneAct(LoadSceneUtil.Combat_Scene, null);
-        return fight();
-    }
-
-    static int combat()
-    {
-        Scenes.buildUIRoot();
-        CombatModel.curCombatType = CombatType.PVE;
-        SceneManager.LoadScene("Combat");
         return fight();
     }
 
     /// <summary>
     /// A person's fight: the joystick pushed up, then taps on the enemy until the combat returns
-    /// to the hall.
+    /// to the Lua hall.
     /// </summary>
     static int fight()
     {
-        runUntil(() => null != CombatMgr.instance && CombatMgr.instance.isReady, 20);
+        if (!runUntil(() => null != CombatMgr.instance && CombatMgr.instance.isReady, 20))
+        {
+            Console.WriteLine("the fight did not start");
+            return 1;
+        }
         Console.WriteLine("ready at server frame " + LockstepMgr.instance.serverFrameCount + ", back view " + CombatMgr.instance.isBackView);
         GameObject stick = CombatUI.instance.joystick.gameObject;
         press(stick, new Vector2(200, 200), true);
@@ -191,7 +192,7 @@ public static class Program
             }
             if (Time.frameCount % 60 == 0 && null != enemy && !CombatMgr.instance.CombatOver)
                 Console.WriteLine("frame " + mgr.frameCount + ": hp " + mgr.localRole.hp + " vs " + enemy.hp);
-            return inScene("Hall");
+            return inScene("Hall") && null != hallChild("PVEBtn");
         }, 120);
         Console.WriteLine(back ? "back in the hall" : "the combat did not end");
         return back ? 0 : 1;

@@ -111,8 +111,9 @@ public class PVEMsgHelper : CombatMsgHelper
 }
 
 /// <summary>
-/// PVP over the room link: the room names the players in its answer to BeginGame, broadcasts the
-/// frames (taken by CombatNetworkHelper) and answers the result.
+/// PVP over the room link: BeginGame carries the hero chosen in the hall, the room names the
+/// players and their heroes in its answer, broadcasts the frames (taken by CombatNetworkHelper)
+/// and answers the result.
 /// </summary>
 public class PVPMsgHelper : CombatMsgHelper
 {
@@ -126,7 +127,7 @@ public class PVPMsgHelper : CombatMsgHelper
 
     public override void sendBeginGame()
     {
-        send(SceneCmd.BeginGame, null);
+        send(SceneCmd.BeginGame, new BeginGame { Hero = PlayerMgr.Instance.heroId });
     }
 
     public override void sendAction(ulong charid, uint act, Vector2d value)
@@ -166,7 +167,7 @@ public class PVPMsgHelper : CombatMsgHelper
         _players.Clear();
         foreach (RoomPlayer player in ret.Players)
         {
-            _players.Add(new PlayerGameInfo { charid = player.Id, camp = player.Camp, heroId = PlayerMgr.Instance.heroId });
+            _players.Add(new PlayerGameInfo { charid = player.Id, camp = player.Camp, heroId = player.Hero });
         }
         CombatMgr.instance.init();
     }

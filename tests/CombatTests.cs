@@ -22,13 +22,12 @@ public class CombatTests : IDisposable
     }
 
     /// <summary>
-    /// The Combat scene against the robot, until its roles are built and, if asked, it is ready.
+    /// The hall offline, then its PVE button, until the roles are built and, if asked, it is ready.
     /// </summary>
     private static LockstepMgr pve(bool ready = true)
     {
-        Scenes.buildUIRoot();
-        CombatModel.curCombatType = CombatType.PVE;
-        SceneManager.LoadScene("Combat");
+        World.toHall(true);
+        Program.click(World.ui("UI_Hall(Clone)/PVEBtn"));
         Assert.True(World.run(() => CombatMgr.instance && LockstepMgr.instance.roles.Count == 2 && (!ready || CombatMgr.instance.isReady)));
         return LockstepMgr.instance;
     }
@@ -76,6 +75,7 @@ public class CombatTests : IDisposable
     public void APveFightCountsDownRunsToItsEndAndGoesBackToTheHall()
     {
         pve(false);
+        GameObject hall = (GameObject)World.lua("StateMainMenu.ui");
         CombatMgr combat = CombatMgr.instance;
         CombatUI ui = CombatUI.instance;
         Assert.True(World.run(() => ui.readyText.gameObject.activeSelf));
@@ -113,6 +113,8 @@ public class CombatTests : IDisposable
         Assert.True(World.logged("combat over at frame"));
         Assert.Null(CombatUI.instance);
         Assert.False(ui);
+        // StateMgr.toHall built the Lua hall again.
+        Assert.True(World.run(() => hall != (GameObject)World.lua("StateMainMenu.ui") && ((GameObject)World.lua("StateMainMenu.ui")).activeSelf));
     }
 
     [Fact]
@@ -122,9 +124,6 @@ public class CombatTests : IDisposable
         UnityEngine.Events.UnityAction<Scene, LoadSceneMode> count = (Scene scene, LoadSceneMode mode) => hallLoads += scene.name == "Hall" ? 1 : 0;
         World.toHall();
         Program.click(World.ui("UI_Hall(Clone)/RoomBtn"));
-        Assert.True(World.run(() => true.Equals(World.lua("StateMainMenu.inRoom"))));
-        CombatModel.curCombatType = CombatType.PVP_1V1_URF;
-        LoadSceneUtil.Instance.loadSceneAct("Combat", null);
         Assert.True(World.run(() => CombatMgr.instance && CombatMgr.instance.isReady, 20));
         CombatMgr combat = CombatMgr.instance;
         LockstepMgr mgr = LockstepMgr.instance;
@@ -155,13 +154,24 @@ public class CombatTests : IDisposable
     }
 
     [Fact]
+    public void TheHeroPickedInTheHallReachesTheRoomAndComesBackForThatPlayerOnly()
+    {
+        World.toHall();
+        Program.click(World.ui("UI_Hall(Clone)/HeroToggle"));
+        Program.click(World.ui("UI_Hall(Clone)/RoomBtn"));
+        Assert.True(World.run(() => CombatMgr.instance && CombatMgr.instance.isReady, 20));
+        Assert.True(World.serverLogged("<- 70 BeginGame Players=[] Hero=2"));
+        LockstepMgr mgr = LockstepMgr.instance;
+        Assert.Equal(2u, mgr.localRole.heroId);
+        // The room's opponent keeps its own hero.
+        Assert.Equal(3u, enemy(mgr).heroId);
+    }
+
+    [Fact]
     public void ADroppedRoomLinkInAFightWarnsAndGoesBackToTheHall()
     {
         World.toHall();
         Program.click(World.ui("UI_Hall(Clone)/RoomBtn"));
-        Assert.True(World.run(() => true.Equals(World.lua("StateMainMenu.inRoom"))));
-        CombatModel.curCombatType = CombatType.PVP_1V1_URF;
-        LoadSceneUtil.Instance.loadSceneAct("Combat", null);
         Assert.True(World.run(() => CombatMgr.instance && CombatMgr.instance.isReady, 20));
         World.server.DropLinks();
         Assert.True(World.run(() => null != World.ui("UI_WarningBox(Clone)") && World.ui("UI_WarningBox(Clone)").activeSelf));
@@ -261,6 +271,20 @@ public class CombatTests : IDisposable
         target.moveDir = -target.moveDir;
         behavior.attackMoveTarget();
         Assert.True(World.logged("Robot 77: attack at (-8, -6.5)"));
+    }
+
+    [Fact]
+    public void TheRobotAimsAtATargetThatStandsStill()
+    {
+        pve(false);
+        RoleData robot = role(82, 2, 1);
+        RoleData target = role(83, 1, 1);
+        target.pos = new Vector2d(-3f, 2f);
+        RobotBehavior behavior = brain(robot, target);
+        // With its skill cooling down, the robot attacks.
+        robot.skillCast.cast(robot.pos);
+        behavior.onUpdate();
+        Assert.True(World.logged("Robot 82: attack at (-3, 2)"));
     }
 
     [Fact]

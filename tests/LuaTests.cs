@@ -117,6 +117,8 @@ public class LuaTests : IDisposable
     public void MessagesWithNoHandlerReachLuaWithTheirIdBytesAndTime()
     {
         World.toHall();
+        // The room login alone: the hall stays instead of starting the fight.
+        mgr.DoString("NetManager.register(63, function() StateMainMenu.inRoom = true end)");
         Program.click(World.ui("UI_Hall(Clone)/RoomBtn"));
         Assert.True(World.run(() => true.Equals(World.lua("StateMainMenu.inRoom"))));
         mgr.DoString("NetManager.register(70, function(buffer, time) Got = { size = #buffer, time = time } end)");
@@ -199,6 +201,8 @@ public class LuaTests : IDisposable
     public void TheRoomLinkLogsInWarnsOnAnErrorAndOnceOnADrop()
     {
         World.toHall();
+        // The room login alone: the hall stays instead of starting the fight.
+        mgr.DoString("NetManager.register(63, function() StateMainMenu.inRoom = true end)");
         Program.click(World.ui("UI_Hall(Clone)/RoomBtn"));
         Assert.True(World.run(() => true.Equals(World.lua("StateMainMenu.inRoom"))));
         Assert.Equal("127.0.0.1:" + World.server.RoomPort, Globals.room_address);

@@ -120,13 +120,21 @@ namespace usercmd
             get { return _Camp; }
             set { _Camp = value; }
         }
+        private uint _Hero;
+        [global::ProtoBuf.ProtoMember(4, IsRequired = true, Name = @"Hero", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public uint Hero
+        {
+            get { return _Hero; }
+            set { _Hero = value; }
+        }
         private global::ProtoBuf.IExtension extensionObject;
         IExtension IExtensible.GetExtensionObject(bool createIfMissing)
         { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
     }
 
     /// <summary>
-    /// SceneCmd.BeginGame: sent empty by the client; the room answers with its players and their camps.
+    /// SceneCmd.BeginGame: the client sends the hero it chose; the room answers with its players,
+    /// their camps and heroes.
     /// </summary>
     [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"BeginGame")]
     public partial class BeginGame : global::ProtoBuf.IExtensible
@@ -136,6 +144,13 @@ namespace usercmd
         public List<RoomPlayer> Players
         {
             get { return _Players; }
+        }
+        private uint _Hero;
+        [global::ProtoBuf.ProtoMember(2, IsRequired = false, Name = @"Hero", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public uint Hero
+        {
+            get { return _Hero; }
+            set { _Hero = value; }
         }
         private global::ProtoBuf.IExtension extensionObject;
         IExtension IExtensible.GetExtensionObject(bool createIfMissing)

@@ -28,6 +28,9 @@ namespace GameServer
             }
         }
 
+        /// <summary>The silent opponent's hero.</summary>
+        const uint OpponentHero = 3;
+
         readonly List<Link> links = new List<Link>();
         int linkCount;
 
@@ -172,8 +175,7 @@ namespace GameServer
             }
             else if (link.Room && cmd == (ushort)SceneCmd.BeginGame)
             {
-                Write(link.Tag, "<- " + link.Name(cmd));
-                BeginMatch(link);
+                BeginMatch(link, Got<BeginGame>(link, cmd, body).Hero);
             }
             else if (link.Room && cmd == (ushort)SceneCmd.ClientAction)
             {
@@ -205,10 +207,10 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Seats the client (camp 1) against an opponent (camp 2) who sends no input, then sends a
-        /// frame every frame interval; a second BeginGame starts over from frame 1.
+        /// Seats the client (camp 1) with the hero it sent against an opponent (camp 2) who sends no
+        /// input, then sends a frame every frame interval; a second BeginGame starts over from frame 1.
         /// </summary>
-        void BeginMatch(Link link)
+        void BeginMatch(Link link, uint hero)
         {
             lock (link)
             {
@@ -219,8 +221,8 @@ namespace GameServer
                 }
                 StopMatch(link);
                 BeginGame begin = new BeginGame();
-                begin.Players.Add(new RoomPlayer { Id = link.User.Id, Name = link.User.Name, Camp = 1 });
-                begin.Players.Add(new RoomPlayer { Id = link.User.Id + 1000000, Name = "Opponent", Camp = 2 });
+                begin.Players.Add(new RoomPlayer { Id = link.User.Id, Name = link.User.Name, Camp = 1, Hero = hero });
+                begin.Players.Add(new RoomPlayer { Id = link.User.Id + 1000000, Name = "Opponent", Camp = 2, Hero = OpponentHero });
                 Send(link, (ushort)SceneCmd.BeginGame, begin);
                 Timer timer = null;
                 timer = new Timer(_ => SendFrame(link, timer), null, interval, interval);

@@ -7,6 +7,9 @@ local RetPlayerLogin = 63
 local GReqFriendList = 27
 luanet.load_assembly("Game")
 local Image = luanet.ctype(luanet.import_type("UnityEngine.UI.Image"))
+local CombatModel = luanet.import_type("CombatModel")
+local CombatType = luanet.import_type("CombatType")
+local LoadSceneUtil = luanet.import_type("LoadSceneUtil")
 
 function StateMainMenu.onHallUI(go)
     StateMainMenu.ui = go
@@ -18,8 +21,10 @@ function StateMainMenu.onHallUI(go)
     NetManager.register(RetPlayerLogin, function(buffer)
         StateMainMenu.inRoom = true
         print("StateMainMenu: in the room")
+        StateMainMenu.toCombat(CombatType.PVP_1V1_URF)
     end)
     LuaAdapterMgr.findAndsetButton(go, "RoomBtn", StateMainMenu.onRoomBtn)
+    LuaAdapterMgr.findAndsetButton(go, "PVEBtn", function() StateMainMenu.toCombat(CombatType.PVE) end)
     LuaAdapterMgr.findAndsetButton(go, "GuideBtn", StateMainMenu.onGuideBtn)
     LuaAdapterMgr.findAndsetButton(go, "FriendBtn", StateMainMenu.onFriendBtn)
     LuaAdapterMgr.findAndsetButton(go, "LoginBtn", function() LuaAdapterMgr.toLogin() end)
@@ -43,6 +48,13 @@ end
 function StateMainMenu.onRoomBtn()
     print("StateMainMenu: asking for a room")
     Http.SendFromLua(ReqIntoFRoom)
+end
+
+-- The fight against the robot, or the room's fight once the room login is back.
+function StateMainMenu.toCombat(combatType)
+    print("StateMainMenu: to combat, " .. tostring(combatType))
+    CombatModel.curCombatType = combatType
+    LoadSceneUtil.Instance:loadSceneAct(LoadSceneUtil.Combat_Scene, nil)
 end
 
 function StateMainMenu.onGuideBtn()
