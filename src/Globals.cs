@@ -45,7 +45,12 @@ public static class Globals
     /// </summary>
     public static string ToMd5(string str)
     {
-        byte[] hash = MD5.HashData(Encoding.UTF8.GetBytes(str));
-        return Convert.ToHexString(hash).ToLowerInvariant();
+        byte[] hash = MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(str));
+        StringBuilder sb = new StringBuilder();
+        for (int i = 0; i < hash.Length; i++)
+        {
+            sb.Append(hash[i].ToString("x2"));
+        }
+        return sb.ToString();
     }
 }

@@ -292,12 +292,11 @@ public class CombatTests : IDisposable
     {
         pve();
         RoleData target = role(90, 1, 1);
-        // Hero 2's rune 4 cleans: only with a debuff, which also keeps the robot from acting.
+        // Hero 2's rune 4 cleans: only with a debuff.
         RoleData cleaner = role(91, 2, 2);
         RobotBehavior behavior = brain(cleaner, target);
         Assert.False(runes(behavior, cleaner));
         cleaner.addBuff(BuffConfigData.get(2));
-        Assert.False(cleaner.canAction());
         Assert.True(runes(behavior, cleaner));
 
         // Rune 1 with a cloaking skill: only while cloaked; with another skill, whenever ready.

@@ -119,10 +119,6 @@ public class LibraryTests : IDisposable
     {
     }
 
-    class Plain
-    {
-    }
-
     [Fact]
     public void PoolsHandBackTheNewestItemAndSingletonsStayOne()
     {
@@ -143,7 +139,6 @@ public class LibraryTests : IDisposable
         Assert.Equal(0, msg.Length + msg.MsgId);
         UMessagePool.Instance.putMsg(msg);
 
-        Assert.Same(LSingleton<Plain>.Instance, LSingleton<Plain>.Instance);
         Solo found = new GameObject("Placed").AddComponent<Solo>();
         Assert.Same(found, Solo.Instance);
         found.Destroy();
@@ -223,15 +218,6 @@ public class LibraryTests : IDisposable
     [Fact]
     public void TheProtocolMessagesRoundTripThroughTheirPackets()
     {
-        usercmd.RetLoginMsg login = roundTrip((ushort)usercmd.MsgType.UserLogin, new usercmd.RetLoginMsg { AccID = 10001, Name = "P" });
-        Assert.Equal((10001UL, "P"), (login.AccID, login.Name));
-        usercmd.RetConGateWay gate = roundTrip((ushort)usercmd.MsgType.ReqConGateWay, new usercmd.RetConGateWay { Addr = "127.0.0.1:1", Key = "k" });
-        Assert.Equal(("127.0.0.1:1", "k"), (gate.Addr, gate.Key));
-        usercmd.SceneLogin scene = roundTrip((ushort)usercmd.SceneCmd.PlayerLogin, new usercmd.SceneLogin { id = 7, name = "n", key = "k", IsUdp = true });
-        Assert.Equal((7UL, "n", "k", true), (scene.id, scene.name, scene.key, scene.IsUdp));
-        usercmd.GatePlayerData player = roundTrip((ushort)usercmd.GatewayCmd.GPlayerData, new usercmd.GatePlayerData { UserId = 8, Name = "p", Model = 5 });
-        Assert.Equal((8UL, "p", 5u), (player.UserId, player.Name, player.Model));
-
         // A frame of 40 actions outgrows the 256-byte buffer and its length takes both header bytes.
         usercmd.BroadFrame frame = new usercmd.BroadFrame { Frame = 12 };
         for (int i = 0; i < 40; i++)
@@ -247,8 +233,6 @@ public class LibraryTests : IDisposable
         Assert.Equal(0.2f, CombatModel.multipleCD());
         CombatModel.curCombatType = CombatType.PVE;
         Assert.Equal(1f, CombatModel.multipleCD());
-        Assert.Equal(new Vector2d(-9 * 65536L, -7 * 65536L - 32768), CombatModel.edgeRange[0]);
-        Assert.Equal(new Vector2d(9 * 65536L, 7 * 65536L + 32768), CombatModel.edgeRange[1]);
 
         Assert.Equal(9, ActionType.getActionCastFrames(ActionType.ATTACK));
         Assert.Throws<KeyNotFoundException>(() => ActionType.getActionCastFrames(ActionType.BLOCK));

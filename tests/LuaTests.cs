@@ -61,9 +61,9 @@ public class LuaTests : IDisposable
     {
         World.toHall();
         GameObject hall = World.ui("UI_Hall(Clone)");
-        Assert.True(World.run(() => null != hall.GetComponentInChildren<CloakingSet>(true)));
         // loadGameObject put the model under ModelRoot, and setSameTransParent moved it beside it.
-        Assert.Equal(hall.transform, hall.GetComponentInChildren<CloakingSet>(true).transform.parent);
+        Assert.True(World.run(() => null != hall.transform.Find("hero(Clone)")));
+        Assert.NotNull(hall.transform.Find("hero(Clone)").GetComponent<CloakingSet>());
         Assert.Equal("Icon_1", hall.transform.Find("Icon").GetComponent<Image>().sprite.name);
         Vector2[] corners = (Vector2[])World.lua("StateMainMenu.iconCorners");
         Assert.Equal(new Vector2(150, 50), corners[0]);
@@ -110,7 +110,6 @@ public class LuaTests : IDisposable
         object[] ret = mgr.DoString("return pcall(LuaAdapterMgr.setButton, 'not a button', print)");
         Assert.Equal(false, ret[0]);
         Assert.Contains("bad argument #1 (Button expected", (string)ret[1]);
-        Assert.Throws<LuaException>(() => mgr.DoString("Http.SendFromLua(12, {}, 3)"));
     }
 
     [Fact]

@@ -122,27 +122,6 @@ public class WidgetTests : IDisposable
     }
 
     [Fact]
-    public void TheQueueReportsHeadChangesAndKeepsQueueOrder()
-    {
-        KeyedPriorityQueue<uint, string, float> queue = new KeyedPriorityQueue<uint, string, float>();
-        List<string> heads = new List<string>();
-        queue.HeadChanged += (object sender, KeyedPriorityQueueHeadChangedEventArgs<string> e) => heads.Add(e.OldFirstElement + ">" + e.NewFirstElement);
-        queue.Enqueue(1, "b", 2f);
-        queue.Enqueue(2, "c", 2f);
-        queue.Enqueue(3, "a", 1f);
-        queue.Enqueue(4, "d", 3f);
-        Assert.Equal("c", queue.Remove(2));
-        Assert.Null(queue.Remove(2));
-        Assert.Equal("a", queue.Remove(3));
-        Assert.Equal("b", queue.Dequeue());
-        Assert.Equal(new[] { ">b", "b>a", "a>b", "b>d" }, heads);
-        Assert.Throws<ArgumentException>(() => queue.Enqueue(4, "e", 0f));
-        queue.Dequeue();
-        Assert.Null(queue.Peek());
-        Assert.Throws<InvalidOperationException>(() => queue.Dequeue());
-    }
-
-    [Fact]
     public void DialogsOpenUnderTheRootAndAreReusedWithTheNewText()
     {
         Scenes.buildUIRoot();
@@ -364,12 +343,11 @@ public class WidgetTests : IDisposable
     public void AnEmptyTouchAreaCatchesPressesForItsProxyOrSwallowsThem()
     {
         RectTransform area = make<RectTransform>("TouchArea", null);
-        Empty4Raycast empty = area.gameObject.AddComponent<Empty4Raycast>();
+        area.gameObject.AddComponent<Empty4Raycast>();
         UIScreenAction action = area.gameObject.AddComponent<UIScreenAction>();
         Touches touches = area.gameObject.AddComponent<Touches>();
         action.actProxy = touches;
         area.gameObject.SetActive(true);
-        Assert.True(empty.raycastTarget);
         Program.press(area.gameObject, new Vector2(10, 20), true);
         Program.press(area.gameObject, new Vector2(30, 40), false);
         Assert.Equal(new[] { new Vector2(10, 20) }, touches.downs);

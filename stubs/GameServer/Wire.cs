@@ -2,7 +2,6 @@
 // client on this machine: the packet framing.
 using System;
 using System.IO;
-using System.IO.Compression;
 using System.Threading.Tasks;
 
 namespace GameServer
@@ -15,11 +14,6 @@ namespace GameServer
     {
         public static byte[] Pack(ushort cmd, byte[] body)
         {
-            // The client reads a whole packet into a 65536-byte buffer.
-            if (body.Length > 65532)
-            {
-                throw new ArgumentException("a body of " + body.Length + " bytes does not fit a packet");
-            }
             byte[] packet = new byte[4 + body.Length];
             packet[0] = (byte)body.Length;
             packet[1] = (byte)(body.Length >> 8);
@@ -42,8 +36,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Reads one whole packet, joining partial reads, and unzips a body that starts with the
-        /// gzip magic 0x1f 0x8b; null when the stream ends first.
+        /// Reads one whole packet, joining partial reads; null when the stream ends first.
         /// </summary>
         public static async Task<Tuple<ushort, byte[]>> ReadAsync(Stream stream)
         {
@@ -56,12 +49,6 @@ namespace GameServer
             if (await stream.ReadAtLeastAsync(body, body.Length, false) < body.Length)
             {
                 return null;
-            }
-            if (body.Length > 1 && body[0] == 0x1f && body[1] == 0x8b)
-            {
-                MemoryStream ms = new MemoryStream();
-                new GZipStream(new MemoryStream(body), CompressionMode.Decompress).CopyTo(ms);
-                body = ms.ToArray();
             }
             return Tuple.Create((ushort)(head[2] | head[3] << 8), body);
         }

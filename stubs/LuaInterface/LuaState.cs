@@ -65,11 +65,11 @@ return mark, wrap, onerr, getpath, index";
 			get { return K != null; }
 		}
 
-		// The state a raw lua_State pointer (main thread or coroutine) belongs to.
+		// The state a raw lua_State pointer belongs to.
 		internal static LuaState Get(IntPtr L)
 		{
 			LuaState s;
-			if (states.TryGetValue(Raw.FromIntPtr(L).MainThread.Handle, out s))
+			if (states.TryGetValue(L, out s))
 			{
 				return s;
 			}
@@ -212,7 +212,7 @@ return mark, wrap, onerr, getpath, index";
 			}
 		}
 
-		// The C# value of the Lua value at pos of L (L is this state or one of its coroutines).
+		// The C# value of the Lua value at pos of L (this state).
 		internal object ToObject(Raw L, int pos)
 		{
 			switch (L.Type(pos))
@@ -233,10 +233,6 @@ return mark, wrap, onerr, getpath, index";
 			}
 			// Userdata and the rest: NLua's translator gives back the C# object it pushed.
 			L.PushCopy(pos);
-			if (L.Handle != K.Handle)
-			{
-				L.XMove(K, 1);
-			}
 			return nlua.Pop();
 		}
 
@@ -282,13 +278,9 @@ return mark, wrap, onerr, getpath, index";
 			{
 				L.RawGetInteger(LuaRegistry.Index, lr.reference);
 			}
-			else if (L.Handle == K.Handle)
-			{
-				nlua.Push(o);
-			}
 			else
 			{
-				nlua.XMove(L, o);
+				nlua.Push(o);
 			}
 		}
 

@@ -36,18 +36,14 @@ public static class TalkingDataGA
 
 public class TDGAAccount
 {
-    public string accountId;
-    public string accountName;
-
     public static TDGAAccount SetAccount(string accountId)
     {
         TalkingDataGA.record("SetAccount " + accountId);
-        return new TDGAAccount { accountId = accountId };
+        return new TDGAAccount();
     }
 
     public void SetAccountName(string name)
     {
-        accountName = name;
         TalkingDataGA.record("SetAccountName " + name);
     }
 }

@@ -5,17 +5,16 @@
 //   prefab <asset name>   starts a prefab; the root object takes the file name without extension
 //   object <path>         an object of that prefab by its path under the root ("Btn_OK/Text"),
 //                         after its parent
-//   active = false        after prefab/object: the object's active flag (also layer =, tag =)
+//   active = false        after prefab/object: the object's active flag
 //   component <type>      adds a component to the last object: an engine type or a game script,
 //                         by simple or full name
 //   <member> = <value>    sets a field or property of the last component
 //   atlas <name>.png      starts a sprite atlas (a blank placeholder texture)
 //   sprite <name>         a sprite of that atlas
-// Values: numbers, true/false, enum names, "x y [z [w]]" vectors, "r g b [a]" colours, "t v, t v"
-// curves, null, text to the end of the line ("..." keeps outer spaces, \n is a new line), "@path"
-// the object there (or its Transform, or its component of the member's type), "@path:Type" a
-// component, "@" the root; list items are separated by ','. Members are set once the prefab is
-// built, so references may point forward.
+// Values: numbers, true/false, enum names, "x y [z]" vectors, "r g b [a]" colours, "t v, t v"
+// curves, text to the end of the line, "@path" the object there (or its Transform, or its
+// component of the member's type), "@" the root. Members are set once the prefab is built, so
+// references may point forward.
 //
 // Example (the bundle file AssetBundles/assets/abres/ui/prefabs/commonui/ui_warningbox):
 //   prefab UI_WarningBox.prefab
@@ -33,7 +32,6 @@
 //       anchoredPosition = 0 -100
 //     component Image
 //     component Button
-//       targetGraphic = @Btn_OK:Image
 //   object Btn_OK/Text
 //     component RectTransform
 //     component Text
@@ -42,7 +40,6 @@
 // A loaded prefab is a template outside any scene (never active, updated or found); Instantiate
 // makes live copies.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -141,11 +138,6 @@ public sealed class AssetBundle : Object
 
     public void Unload(bool unloadAllLoadedObjects)
     {
-        if (unloadAllLoadedObjects)
-        {
-            m_Assets.ForEach(a => PlayerLoop.DestroyNow(a.Asset));
-            m_Sprites.ForEach(s => s.m_Destroyed = true);
-        }
         m_Destroyed = true;
     }
 
@@ -207,18 +199,7 @@ public sealed class AssetBundle : Object
         if (m_Component == null)
         {
             GameObject go = m_Object ?? throw new Exception("no object for " + member);
-            if (member == "active")
-            {
-                go.m_ActiveSelf = bool.Parse(value);
-            }
-            else if (member == "layer")
-            {
-                go.layer = int.Parse(value);
-            }
-            else
-            {
-                go.tag = member == "tag" ? value : throw new Exception("no object setting " + member);
-            }
+            go.m_ActiveSelf = member == "active" ? bool.Parse(value) : throw new Exception("no object setting " + member);
             return;
         }
         Component target = m_Component;
@@ -268,11 +249,7 @@ public sealed class AssetBundle : Object
     {
         if (t == typeof(string))
         {
-            return (s.Length >= 2 && s[0] == '"' && s[s.Length - 1] == '"' ? s.Substring(1, s.Length - 2) : s).Replace("\\n", "\n");
-        }
-        if (s == "null" && !t.IsValueType)
-        {
-            return null;
+            return s;
         }
         if (t.IsEnum)
         {
@@ -284,30 +261,10 @@ public sealed class AssetBundle : Object
         }
         if (s.StartsWith("@"))
         {
-            int colon = s.LastIndexOf(':');
-            string path = s.Substring(1, (colon < 0 ? s.Length : colon) - 1);
+            string path = s.Substring(1);
             Transform tr = path.Length == 0 ? m_Root.transform : m_Root.transform.Find(path);
             GameObject go = tr?.gameObject ?? throw new Exception("no object at @" + path);
-            return colon >= 0 ? go.GetComponent(FindType(s.Substring(colon + 1))) : t.IsAssignableFrom(typeof(GameObject)) ? go : go.GetComponent(t);
-        }
-        if (t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-        {
-            Type et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
-            string[] items = s.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-            IList list = t.IsArray ? Array.CreateInstance(et, items.Length) : (IList)Activator.CreateInstance(t);
-            for (int i = 0; i < items.Length; i++)
-            {
-                object item = Parse(items[i].Trim(), et);
-                if (t.IsArray)
-                {
-                    list[i] = item;
-                }
-                else
-                {
-                    list.Add(item);
-                }
-            }
-            return list;
+            return t.IsAssignableFrom(typeof(GameObject)) ? go : go.GetComponent(t);
         }
         if (t == typeof(AnimationCurve))
         {
@@ -317,7 +274,6 @@ public sealed class AssetBundle : Object
         float At(int i, float otherwise) => i < n.Length ? n[i] : otherwise;
         if (t == typeof(Vector2)) return new Vector2(n[0], n[1]);
         if (t == typeof(Vector3)) return new Vector3(n[0], n[1], At(2, 0f));
-        if (t == typeof(Vector4)) return new Vector4(n[0], n[1], At(2, 0f), At(3, 0f));
         if (t == typeof(Color)) return new Color(n[0], n[1], n[2], At(3, 1f));
         throw new Exception("cannot read a " + t.Name + " from " + s);
     }

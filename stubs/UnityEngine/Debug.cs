@@ -1,5 +1,5 @@
 // Part of the plain stand-in of the Unity engine: Debug (console log), Application (data path,
-// Quit, the log event), SystemInfo and Screen.
+// the log event), SystemInfo and Screen.
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -61,9 +61,6 @@ public static class Application
             return Path.GetFullPath(string.IsNullOrEmpty(path) ? "./data" : path);
         }
     }
-
-    // Sends OnApplicationQuit to every live behaviour; the host then stops running frames.
-    public static void Quit() => PlayerLoop.SendToAll("OnApplicationQuit");
 
     internal static void RaiseLog(string condition, string stackTrace, LogType type) =>
         logMessageReceived?.Invoke(condition, stackTrace, type);

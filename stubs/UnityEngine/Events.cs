@@ -17,7 +17,6 @@ public abstract class UnityEventBase
     private readonly List<Delegate> m_Listeners = new List<Delegate>();
 
     protected void Add(Delegate call) => m_Listeners.Add(call);
-    protected void Remove(Delegate call) => m_Listeners.Remove(call);
     protected Delegate[] Listeners() => m_Listeners.ToArray();
     public void RemoveAllListeners() => m_Listeners.Clear();
 }
@@ -26,7 +25,6 @@ public abstract class UnityEventBase
 public class UnityEvent : UnityEventBase
 {
     public void AddListener(UnityAction call) => Add(call);
-    public void RemoveListener(UnityAction call) => Remove(call);
 
     public void Invoke()
     {
@@ -41,7 +39,6 @@ public class UnityEvent : UnityEventBase
 public class UnityEvent<T0> : UnityEventBase
 {
     public void AddListener(UnityAction<T0> call) => Add(call);
-    public void RemoveListener(UnityAction<T0> call) => Remove(call);
 
     public void Invoke(T0 arg0)
     {

@@ -134,28 +134,6 @@ public sealed class GameObject : Object
     }
 
     public T[] GetComponents<T>() => m_Components.Where(c => !c.m_Destroyed).OfType<T>().ToArray();
-
-    public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-
-    // This object first, then its children depth first; inactive ones only when asked.
-    public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-    {
-        var list = new List<T>();
-        Collect(this, includeInactive, list);
-        return list.ToArray();
-    }
-
-    private static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
-    {
-        if (includeInactive || go.activeInHierarchy)
-        {
-            list.AddRange(go.GetComponents<T>());
-            foreach (Transform child in go.m_Transform.m_Children)
-            {
-                Collect(child.gameObject, includeInactive, list);
-            }
-        }
-    }
 }
 
 public class Component : Object
@@ -174,8 +152,6 @@ public class Component : Object
     public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
     public T GetComponent<T>() => m_GameObject.GetComponent<T>();
     public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-    public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
-    public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
 }
 
 public class Behaviour : Component
@@ -208,8 +184,8 @@ public class MonoBehaviour : Behaviour
     internal bool m_Started;
     internal bool m_EnabledSent;
 
-    // Runs the routine to its first yield now; it then resumes as its yields allow, until it ends,
-    // is stopped, or this object is deactivated or destroyed.
+    // Runs the routine to its first yield now; it then resumes as its yields allow, until it ends
+    // or this object is deactivated or destroyed.
     public Coroutine StartCoroutine(IEnumerator routine)
     {
         if (!m_GameObject.activeInHierarchy)
@@ -220,19 +196,7 @@ public class MonoBehaviour : Behaviour
         return PlayerLoop.StartCoroutine(this, routine);
     }
 
-    public void StopCoroutine(Coroutine routine)
-    {
-        if (!(routine is null))
-        {
-            routine.m_Done = true;
-        }
-    }
-
-    public void StopCoroutine(IEnumerator routine) => PlayerLoop.StopCoroutines(this, routine);
-    public void StopAllCoroutines() => PlayerLoop.StopCoroutines(this, null);
-
     // Calls the named instance method (public or not) after time seconds of game time.
     public void Invoke(string methodName, float time) => PlayerLoop.s_Invokes.Add((this, methodName, Time.time + time));
     public void CancelInvoke() => PlayerLoop.s_Invokes.RemoveAll(i => ReferenceEquals(i.Owner, this));
-    public void CancelInvoke(string methodName) => PlayerLoop.s_Invokes.RemoveAll(i => ReferenceEquals(i.Owner, this) && i.Method == methodName);
 }

@@ -1,5 +1,5 @@
 // Part of the plain stand-in of the Unity engine: its value types and maths (vectors, quaternions,
-// colours, Mathf, Random, rays and planes, rects, animation curves).
+// colours, Mathf, Random, rays and planes, animation curves).
 using System;
 
 namespace UnityEngine;
@@ -124,30 +124,7 @@ public struct Quaternion
     public static Quaternion Euler(float x, float y, float z) =>
         AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
 
-    public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
     public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
-
-    // Read back from the matrix R = Ry * Rx * Rz, each angle in 0..360.
-    public Vector3 eulerAngles
-    {
-        get
-        {
-            float m12 = 2f * (y * z - w * x);
-            float ex = Mathf.Asin(Mathf.Clamp(-m12, -1f, 1f)), ey, ez = 0f;
-            if (Mathf.Abs(m12) < 0.99999f)
-            {
-                ey = Mathf.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
-                ez = Mathf.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
-            }
-            else
-            {
-                ey = Mathf.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z));
-            }
-            return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
-        }
-    }
-
-    private static float Wrap(float rad) => ((rad * Mathf.Rad2Deg) % 360f + 360f) % 360f;
 
     public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
         a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
@@ -184,41 +161,18 @@ public struct Color
     public static Color operator *(Color x, Color y) => new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
 }
 
-public struct Rect
-{
-    public float x;
-    public float y;
-    public float width;
-    public float height;
-
-    public Rect(float x, float y, float width, float height)
-    {
-        this.x = x;
-        this.y = y;
-        this.width = width;
-        this.height = height;
-    }
-}
-
 public static class Mathf
 {
     public const float Deg2Rad = (float)(Math.PI / 180.0);
-    public const float Rad2Deg = (float)(180.0 / Math.PI);
 
     public static float Pow(float f, float p) => (float)Math.Pow(f, p);
     public static float Sqrt(float f) => (float)Math.Sqrt(f);
-    public static float Abs(float f) => Math.Abs(f);
-    public static float Min(float a, float b) => a < b ? a : b;
-    public static float Max(float a, float b) => a > b ? a : b;
     public static float Sin(float f) => (float)Math.Sin(f);
     public static float Cos(float f) => (float)Math.Cos(f);
     public static float Tan(float f) => (float)Math.Tan(f);
-    public static float Asin(float f) => (float)Math.Asin(f);
-    public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
     public static float Clamp(float v, float min, float max) => v < min ? min : (v > max ? max : v);
     public static int Clamp(int v, int min, int max) => v < min ? min : (v > max ? max : v);
     public static float Clamp01(float v) => Clamp(v, 0f, 1f);
-    public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 
     public static bool Approximately(float a, float b) =>
         Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
@@ -230,8 +184,6 @@ public static class Random
 
     // The upper bound is exclusive; an empty range gives min.
     public static int Range(int min, int max) => min >= max ? min : s_Rng.Next(min, max);
-
-    public static float Range(float min, float max) => min + (float)s_Rng.NextDouble() * (max - min);
 }
 
 public struct Ray

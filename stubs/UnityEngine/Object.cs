@@ -17,8 +17,6 @@ public class Object
 
     public virtual string name { get; set; } = "";
 
-    public int GetInstanceID() => m_InstanceID;
-
     // A destroyed object equals null, as in Unity.
     public static bool operator ==(Object a, Object b)
     {

@@ -4,23 +4,16 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Reflection;
 
 namespace UnityEngine;
 
 public static class Time
 {
-    private static readonly Stopwatch s_Clock = Stopwatch.StartNew();
-
     public static float time { get; internal set; }
     public static float deltaTime { get; internal set; }
-    public static float unscaledDeltaTime { get; internal set; }
     public static float timeScale { get; set; } = 1f;
     public static int frameCount { get; internal set; }
-
-    // Wall-clock seconds since the engine started.
-    public static float realtimeSinceStartup => (float)s_Clock.Elapsed.TotalSeconds;
 }
 
 public class YieldInstruction { }
@@ -99,7 +92,6 @@ public static class PlayerLoop
     // due invokes and coroutines, OnRenderImage, then the end-of-frame destroys.
     public static void RunFrame(float deltaTime)
     {
-        Time.unscaledDeltaTime = deltaTime;
         Time.deltaTime = deltaTime * Time.timeScale;
         Time.time += Time.deltaTime;
         Time.frameCount++;
@@ -230,7 +222,7 @@ public static class PlayerLoop
         }
         if (!go.activeInHierarchy)
         {
-            StopCoroutines(mb, null);
+            StopCoroutines(mb);
         }
     }
 
@@ -242,11 +234,11 @@ public static class PlayerLoop
         return co;
     }
 
-    internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
+    internal static void StopCoroutines(MonoBehaviour owner)
     {
         foreach (Coroutine co in s_Coroutines)
         {
-            if (ReferenceEquals(co.m_Owner, owner) && (routine == null || ReferenceEquals(co.m_Routine, routine)))
+            if (ReferenceEquals(co.m_Owner, owner))
             {
                 co.m_Done = true;
             }
@@ -380,7 +372,7 @@ public static class PlayerLoop
                 mb.m_EnabledSent = false;
                 Send(mb, "OnDisable");
             }
-            StopCoroutines(mb, null);
+            StopCoroutines(mb);
             mb.CancelInvoke();
             if (mb.m_Awoken)
             {

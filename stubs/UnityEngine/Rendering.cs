@@ -72,7 +72,6 @@ public class Material : Object
 
     public Shader shader { get; set; }
 
-    public bool HasProperty(string name) => m_Values.ContainsKey(name);
     public void SetFloat(string name, float value) => m_Values[name] = value;
     public float GetFloat(string name) => Get<float>(name);
     public void SetVector(string name, Vector4 value) => m_Values[name] = value;
@@ -80,7 +79,6 @@ public class Material : Object
     public void SetColor(string name, Color value) => m_Values[name] = value;
     public Color GetColor(string name) => Get<Color>(name);
     public void SetTexture(string name, Texture value) => m_Values[name] = value;
-    public Texture GetTexture(string name) => Get<Texture>(name);
     private T Get<T>(string name) => m_Values.TryGetValue(name, out object v) && v is T t ? t : default(T);
 }
 
@@ -160,8 +158,6 @@ public static class UISystemProfilerApi
 
 public class Camera : Behaviour
 {
-    private float? m_Aspect;
-
     public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
     public int cullingMask = -1;
     public RenderTexture targetTexture;
@@ -185,11 +181,7 @@ public class Camera : Behaviour
         }
     }
 
-    public float aspect
-    {
-        get => m_Aspect ?? (float)PixelWidth / PixelHeight;
-        set => m_Aspect = value;
-    }
+    public float aspect => (float)PixelWidth / PixelHeight;
 
     private int PixelWidth => targetTexture == null ? Screen.width : targetTexture.width;
     private int PixelHeight => targetTexture == null ? Screen.height : targetTexture.height;
@@ -203,7 +195,6 @@ public class Camera : Behaviour
         targetTexture = other.targetTexture;
         fieldOfView = other.fieldOfView;
         nearClipPlane = other.nearClipPlane;
-        m_Aspect = other.m_Aspect;
         transform.position = other.transform.position;
         transform.rotation = other.transform.rotation;
         gameObject.layer = other.gameObject.layer;
@@ -254,7 +245,6 @@ public class MeshRenderer : Renderer { }
 public class Collider : Component
 {
     public bool enabled = true;
-    public bool isTrigger;
 }
 
 public class BoxCollider : Collider

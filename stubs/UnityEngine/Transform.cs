@@ -33,8 +33,6 @@ public class Transform : Component
         return t;
     }
 
-    public void SetParent(Transform p) => SetParent(p, true);
-
     // With worldPositionStays the world position and rotation are kept, else the local ones.
     public void SetParent(Transform p, bool worldPositionStays)
     {
@@ -92,19 +90,12 @@ public class Transform : Component
         set => localRotation = m_Parent is null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
     }
 
-    public Vector3 eulerAngles
-    {
-        get => rotation.eulerAngles;
-        set => rotation = Quaternion.Euler(value);
-    }
-
     public Vector3 right => rotation * Vector3.right;
     public Vector3 up => rotation * Vector3.up;
     public Vector3 forward => rotation * Vector3.forward;
 
-    // Both about the local axes.
+    // About the local axis.
     public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-    public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
 
     public Vector3 TransformPoint(Vector3 p)
     {
@@ -134,8 +125,6 @@ public sealed class RectTransform : Transform
         get => localPosition;
         set => localPosition = new Vector3(value.x, value.y, localPosition.z);
     }
-
-    public Rect rect => new Rect(-sizeDelta.x * 0.5f, -sizeDelta.y * 0.5f, sizeDelta.x, sizeDelta.y);
 
     // Bottom left, top left, top right, bottom right.
     public void GetWorldCorners(Vector3[] fourCornersArray)

@@ -29,8 +29,6 @@ public abstract class Graphic : UIBehaviour
         set => m_Material = value;
     }
 
-    public bool raycastTarget = true;
-
     public CanvasRenderer canvasRenderer => m_CanvasRenderer ??= new CanvasRenderer();
 
     // At once; without useAlpha the tint keeps its alpha.
@@ -52,18 +50,9 @@ public abstract class MaskableGraphic : Graphic { }
 
 public class Image : MaskableGraphic
 {
-    public enum Type
-    {
-        Simple,
-        Sliced,
-        Tiled,
-        Filled
-    }
-
     private float m_FillAmount = 1f;
 
     public Sprite sprite { get; set; }
-    public Type type { get; set; }
 
     public float fillAmount
     {
@@ -104,9 +93,9 @@ public struct ColorBlock
     };
 }
 
-// Pressed while the pointer is down, highlighted while inside, disabled when not interactable;
-// each change calls DoStateTransition, which for ColorTint tints targetGraphic.
-public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
+// Pressed while the pointer is down, disabled when not interactable; each change calls
+// DoStateTransition, which for ColorTint tints targetGraphic.
+public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
 {
     public enum Transition
     {
@@ -126,17 +115,10 @@ public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, I
 
     private ColorBlock m_Colors = ColorBlock.defaultColorBlock;
     private bool m_Interactable = true;
-    [NonSerialized] private bool m_PointerInside;
     [NonSerialized] private bool m_PointerDown;
 
     public Transition transition { get; set; } = Transition.ColorTint;
     public Graphic targetGraphic { get; set; }
-
-    public Image image
-    {
-        get => targetGraphic as Image;
-        set => targetGraphic = value;
-    }
 
     public bool interactable
     {
@@ -164,7 +146,7 @@ public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, I
     public virtual bool IsInteractable() => m_Interactable;
 
     protected SelectionState currentSelectionState => !IsInteractable() ? SelectionState.Disabled
-        : m_PointerDown ? SelectionState.Pressed : m_PointerInside ? SelectionState.Highlighted : SelectionState.Normal;
+        : m_PointerDown ? SelectionState.Pressed : SelectionState.Normal;
 
     protected override void Awake()
     {
@@ -182,7 +164,7 @@ public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, I
 
     protected override void OnDisable()
     {
-        m_PointerDown = m_PointerInside = false;
+        m_PointerDown = false;
         if (transition == Transition.ColorTint && targetGraphic != null)
         {
             targetGraphic.CrossFadeColor(Color.white, 0f, true, true);
@@ -204,7 +186,7 @@ public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, I
     {
         if (eventData.button == PointerEventData.InputButton.Left)
         {
-            SetPointer(true, m_PointerInside);
+            SetPointer(true);
         }
     }
 
@@ -212,17 +194,13 @@ public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, I
     {
         if (eventData.button == PointerEventData.InputButton.Left)
         {
-            SetPointer(false, m_PointerInside);
+            SetPointer(false);
         }
     }
 
-    public virtual void OnPointerEnter(PointerEventData eventData) => SetPointer(m_PointerDown, true);
-    public virtual void OnPointerExit(PointerEventData eventData) => SetPointer(m_PointerDown, false);
-
-    private void SetPointer(bool down, bool inside)
+    private void SetPointer(bool down)
     {
         m_PointerDown = down;
-        m_PointerInside = inside;
         DoStateTransition(currentSelectionState, false);
     }
 }
@@ -304,15 +282,9 @@ public class InputField : Selectable
     [Serializable]
     public class OnChangeEvent : UnityEvent<string> { }
 
-    [Serializable]
-    public class SubmitEvent : UnityEvent<string> { }
-
     private string m_Text = "";
 
     public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-
-    // For whoever ends the editing (the host) to invoke.
-    public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
 
     // A new value invokes onValueChanged.
     public string text
