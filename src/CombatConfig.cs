@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Lockstep;
 
 /// <summary>
@@ -26,7 +27,7 @@ public static class ConfigTable
     /// </summary>
     public static long perMs(string unitsPerSecond)
     {
-        return FixedMath.Create(float.Parse(unitsPerSecond)) / 1000;
+        return FixedMath.Create(float.Parse(unitsPerSecond, CultureInfo.InvariantCulture)) / 1000;
     }
 }
 
@@ -56,7 +57,7 @@ public class HeroConfigData
             _rows = ConfigTable.read("hero.txt", (string[] r) => new HeroConfigData
             {
                 id = uint.Parse(r[0]), name = r[1], model = r[2], hp = int.Parse(r[3]), moveSpeed = ConfigTable.perMs(r[4]),
-                radius = FixedMath.Create(float.Parse(r[5])), attackDamage = int.Parse(r[6]), projSpeed = ConfigTable.perMs(r[7]),
+                radius = FixedMath.Create(float.Parse(r[5], CultureInfo.InvariantCulture)), attackDamage = int.Parse(r[6]), projSpeed = ConfigTable.perMs(r[7]),
                 skillId = uint.Parse(r[8]), runeId = uint.Parse(r[9]),
             }, (HeroConfigData d) => d.id);
         }
@@ -88,7 +89,7 @@ public class SkillConfigData
             {
                 SkillConfigData d = new SkillConfigData
                 {
-                    id = uint.Parse(r[0]), name = r[1], kind = int.Parse(r[2]), range = FixedMath.Create(float.Parse(r[3])),
+                    id = uint.Parse(r[0]), name = r[1], kind = int.Parse(r[2]), range = FixedMath.Create(float.Parse(r[3], CultureInfo.InvariantCulture)),
                     damage = int.Parse(r[4]), cdFrames = int.Parse(r[5]),
                 };
                 foreach (string buffId in r[6].Split(',', System.StringSplitOptions.RemoveEmptyEntries))

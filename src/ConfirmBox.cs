@@ -60,6 +60,11 @@ public class ConfirmBox
     /// </summary>
     private void initUI(UnityEngine.Object obj)
     {
+        // Two creates before the prefab has loaded start two loads; only the first builds the box.
+        if (null != gameObject)
+        {
+            return;
+        }
         gameObject = (GameObject)GameObject.Instantiate(obj as GameObject);
         gameObject.transform.SetParent(UIMgr.canvasRoot, false);
         content = CommonUtil.findChildText(gameObject, "Content");

@@ -51,6 +51,11 @@ public class WarningBox
 
     private void initUI(UnityEngine.Object obj)
     {
+        // Two creates before the prefab has loaded start two loads; only the first builds the box.
+        if (null != gameObject)
+        {
+            return;
+        }
         gameObject = (GameObject)GameObject.Instantiate(obj as GameObject);
         // Needs UIMgr.canvasRoot, which is set by CommonUIRoot.
         gameObject.transform.SetParent(UIMgr.canvasRoot, false);

@@ -186,6 +186,8 @@ public class CombatTests : IDisposable
         LockstepMgr mgr = pve();
         RoleData robot = enemy(mgr);
         string says = "Robot " + robot.charid + ": ";
+        // The player outlasts the robot's hits.
+        mgr.localRole.hp = 100000;
         // Attacked, the robot dodges off its spawn point.
         Assert.True(World.run(() =>
         {

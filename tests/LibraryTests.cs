@@ -243,4 +243,24 @@ public class LibraryTests : IDisposable
         Assert.True(ActionType.isStateType(ActionType.DIZZY) && ActionType.isStateType(ActionType.NULL));
         Assert.False(ActionType.isStateType(ActionType.ATTACK));
     }
+
+    [Fact]
+    public void TheCombatTablesReadTheSameUnderAnotherLanguage()
+    {
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Reflection.FieldInfo rows = typeof(HeroConfigData).GetField("_rows", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+        try
+        {
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            rows.SetValue(null, null);
+            HeroConfigData hero = HeroConfigData.get(2);
+            // 4.5 units a second and a radius of 0.5, where "." is no decimal point.
+            Assert.Equal((294L, 32768L), (hero.moveSpeed, hero.radius));
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+            rows.SetValue(null, null);
+        }
+    }
 }

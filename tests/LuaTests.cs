@@ -197,6 +197,20 @@ public class LuaTests : IDisposable
     }
 
     [Fact]
+    public void LinksTheClientClosesItselfAreNoDrop()
+    {
+        World.toHall();
+        mgr.DoString("NetManager.register(63, function() StateMainMenu.inRoom = true end)");
+        Program.click(World.ui("UI_Hall(Clone)/RoomBtn"));
+        Assert.True(World.run(() => true.Equals(World.lua("StateMainMenu.inRoom"))));
+        Program.click(World.ui("UI_Hall(Clone)/LoginBtn"));
+        Assert.True(World.run(() => World.inScene("Login")));
+        World.run(() => false, 0.5f);
+        Assert.True(null == World.ui("UI_WarningBox(Clone)") || !World.ui("UI_WarningBox(Clone)").activeSelf);
+        Assert.False(World.logged("Gateway断开"));
+    }
+
+    [Fact]
     public void TheRoomLinkLogsInWarnsOnAnErrorAndOnceOnADrop()
     {
         World.toHall();

@@ -66,12 +66,10 @@ public class PhysicsTests : IDisposable
             a.position = new Vector3(-6 + i * 0.2f, 0, 0);
             World.frames(1);
         }
-        // Each handler logs the text it shows.
+        // Each handler logs the text it shows: once an event, on A, the pair's first node.
         List<string> shown = World.logs.FindAll((string line) => line.Contains("Contact"));
-        Assert.Equal(new[] { "Log: ContactEnter: A B", "Log: ContactEnter: B A", "Log: Contact: A B" }, shown.GetRange(0, 3));
-        Assert.All(shown.GetRange(3, shown.Count - 5), (string line) => Assert.StartsWith("Log: Contact: ", line));
-        Assert.Equal(new[] { "Log: ContactExit: A B", "Log: ContactExit: B A" }, shown.GetRange(shown.Count - 2, 2));
-        Assert.Equal("ContactExit: B A", testPhysics.s_tips.text);
+        Assert.Equal(new[] { "Log: ContactEnter: A B", "Log: Contact: A B", "Log: ContactExit: A B" }, shown);
+        Assert.Equal("ContactExit: A B", testPhysics.s_tips.text);
     }
 
     [Fact]
@@ -81,7 +79,7 @@ public class PhysicsTests : IDisposable
         World.frames(1);
         testPhysics.instance.colliders[0].transform.position = Vector3.zero;
         World.frames(1);
-        Assert.Equal("Contact: B A", testPhysics.s_tips.text);
+        Assert.Equal("Contact: A B", testPhysics.s_tips.text);
     }
 
     [Fact]

@@ -146,6 +146,24 @@ public class WidgetTests : IDisposable
     }
 
     [Fact]
+    public void TwoCallsBeforeThePrefabHasLoadedMakeOneBoxOfEachKind()
+    {
+        Scenes.buildUIRoot();
+        WarningBox.create("Room closed");
+        WarningBox.create("Room closed");
+        ConfirmBox.create("one");
+        ConfirmBox.create("two");
+        Assert.True(World.run(() => null != World.ui("UI_WarningBox(Clone)") && null != World.ui("UI_ConfirmBox(Clone)")));
+        World.frames(5);
+        List<string> shown = new List<string>();
+        for (int i = 0; i < UIMgr.canvasRoot.childCount; i++)
+            shown.Add(UIMgr.canvasRoot.GetChild(i).name);
+        Assert.Single(shown, "UI_WarningBox(Clone)");
+        Assert.Single(shown, "UI_ConfirmBox(Clone)");
+        Assert.Equal("two", text(World.ui("UI_ConfirmBox(Clone)"), "Content"));
+    }
+
+    [Fact]
     public void ADialogCallbackCanReopenIt()
     {
         Scenes.buildUIRoot();

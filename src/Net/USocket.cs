@@ -453,7 +453,12 @@ namespace Net
                             readMsgHeader();
                         }
                     }
-                    else // 主动与网关服务器断开连接  应该会走到这里
+                    else if (e.SocketError == SocketError.OperationAborted) // 主动与网关服务器断开连接  应该会走到这里
+                    {
+                        // The client closed the socket itself (Dispose): no drop to report.
+                        SampleDebuger.Log(e.LastOperation + " closed: " + e.SocketError);
+                    }
+                    else
                     {
                         Dispose();
                         SampleDebuger.Log(e.LastOperation + " break: " + e.SocketError);

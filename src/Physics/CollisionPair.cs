@@ -3,7 +3,7 @@ using Lockstep;
 /// <summary>
 /// Two nodes that may touch. Each node occupies its shape swept from its position along its
 /// displacement; the pair raises Enter (then Contact) on the first overlapping check, Contact
-/// on each later one, and Exit on the first check apart, on both roots.
+/// on each later one, and Exit on the first check apart, once a pair, on the first node's root.
 /// </summary>
 public class CollisionPair
 {
@@ -29,17 +29,14 @@ public class CollisionPair
         if (hit && !_touching)
         {
             _lhs.root.raiseContactEnter(_lhs, _rhs);
-            _rhs.root.raiseContactEnter(_rhs, _lhs);
         }
         if (hit)
         {
             _lhs.root.raiseContact(_lhs, _rhs);
-            _rhs.root.raiseContact(_rhs, _lhs);
         }
         else if (_touching)
         {
             _lhs.root.raiseContactExit(_lhs, _rhs);
-            _rhs.root.raiseContactExit(_rhs, _lhs);
         }
         _touching = hit;
         return hit;
