@@ -95,9 +95,10 @@ public class CombatTests : IDisposable
         Assert.True(World.run(() => self.pos.y > RoleData.spawnPos[0].y));
         Program.press(stick, new Vector2(200, 250), false);
 
+        // Taps whenever the player can act, before the robot's hits on a player standing still win.
         Assert.True(World.run(() =>
         {
-            if (Time.frameCount % 20 == 0)
+            if (self.canAction())
                 tap(foe);
             return foe.hp < foe.cfgData.hp;
         }));
