@@ -211,6 +211,39 @@ public class LuaTests : IDisposable
     }
 
     [Fact]
+    public void ARoomThatClosesRightAfterItsAnswerIsADrop()
+    {
+        World.toHall();
+        System.Net.Sockets.TcpListener room = null;
+        // TcpRoomConnection reads the port as a short.
+        for (int port = 27500; null == room; port++)
+        {
+            try
+            {
+                room = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, port);
+                room.Start();
+            }
+            catch (System.Net.Sockets.SocketException)
+            {
+                room = null;
+            }
+        }
+        UMessage answer = UMessagePool.Instance.getMsg();
+        answer.WriteHead(63);
+        answer.WriteProto(new usercmd.GatePlayerData { UserId = 1, Name = "n", Model = 1 });
+        byte[] packet = answer.Buffer[0..answer.Length];
+        System.Threading.Tasks.Task.Run(() =>
+        {
+            using (System.Net.Sockets.TcpClient client = room.AcceptTcpClient())
+                client.GetStream().Write(packet, 0, packet.Length);
+        });
+        Globals.room_address = room.LocalEndpoint.ToString();
+        LSingleton<TcpHelper>.Instance.ConnectServer(EConnectType.Room);
+        Assert.True(World.run(() => null != World.ui("UI_WarningBox(Clone)")));
+        room.Stop();
+    }
+
+    [Fact]
     public void TheRoomLinkLogsInWarnsOnAnErrorAndOnceOnADrop()
     {
         World.toHall();

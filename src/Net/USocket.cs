@@ -359,6 +359,12 @@ namespace Net
             if (!socket.ReceiveAsync(recvArgs))
             {
                 SampleDebuger.Log("异步接收 转 同步接收处理.");
+                // A closed or failed link completes at once too: it is handled as the event would be.
+                if (recvArgs.SocketError != SocketError.Success || recvArgs.BytesTransferred == 0)
+                {
+                    socket_recv_process(this, recvArgs);
+                    return;
+                }
                 msgLeng = getMsgLeng(receiveBuffer); // 获取包头
                 readLen = msgLeng;
                 readMsgBody(index, readLen);
@@ -374,6 +380,11 @@ namespace Net
             recvArgs.SetBuffer(receiveBuffer, HEAD_SIZE + offset, len);
             if (!socket.ReceiveAsync(recvArgs))
             {
+                if (recvArgs.SocketError != SocketError.Success || (len > 0 && recvArgs.BytesTransferred == 0))
+                {
+                    socket_recv_process(this, recvArgs);
+                    return;
+                }
                 if (recvArgs.BytesTransferred < len) //若一帧数据包大于缓冲区。
                 {
                     index += recvArgs.BytesTransferred;
