@@ -26,6 +26,18 @@ public class LuaTests : IDisposable
         get { return LuaManager.getInstance().mgr; }
     }
 
+    /// <summary>
+    /// The hall's room button, until the room login is back; the hall stays instead of starting
+    /// the fight.
+    /// </summary>
+    static void toRoom()
+    {
+        World.toHall();
+        mgr.DoString("NetManager.register(63, function() StateMainMenu.inRoom = true end)");
+        Program.click(World.ui("UI_Hall(Clone)/RoomBtn"));
+        Assert.True(World.run(() => true.Equals(World.lua("StateMainMenu.inRoom"))));
+    }
+
     [Fact]
     public void LuaManagerRunsTheScriptsOfTheDataPath()
     {
@@ -115,11 +127,7 @@ public class LuaTests : IDisposable
     [Fact]
     public void MessagesWithNoHandlerReachLuaWithTheirIdBytesAndTime()
     {
-        World.toHall();
-        // The room login alone: the hall stays instead of starting the fight.
-        mgr.DoString("NetManager.register(63, function() StateMainMenu.inRoom = true end)");
-        Program.click(World.ui("UI_Hall(Clone)/RoomBtn"));
-        Assert.True(World.run(() => true.Equals(World.lua("StateMainMenu.inRoom"))));
+        toRoom();
         mgr.DoString("NetManager.register(70, function(buffer, time) Got = { size = #buffer, time = time } end)");
         long sent = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         // The room's answer to BeginGame has no C# handler outside a fight.
@@ -199,10 +207,7 @@ public class LuaTests : IDisposable
     [Fact]
     public void LinksTheClientClosesItselfAreNoDrop()
     {
-        World.toHall();
-        mgr.DoString("NetManager.register(63, function() StateMainMenu.inRoom = true end)");
-        Program.click(World.ui("UI_Hall(Clone)/RoomBtn"));
-        Assert.True(World.run(() => true.Equals(World.lua("StateMainMenu.inRoom"))));
+        toRoom();
         Program.click(World.ui("UI_Hall(Clone)/LoginBtn"));
         Assert.True(World.run(() => World.inScene("Login")));
         World.run(() => false, 0.5f);
@@ -246,11 +251,7 @@ public class LuaTests : IDisposable
     [Fact]
     public void TheRoomLinkLogsInWarnsOnAnErrorAndOnceOnADrop()
     {
-        World.toHall();
-        // The room login alone: the hall stays instead of starting the fight.
-        mgr.DoString("NetManager.register(63, function() StateMainMenu.inRoom = true end)");
-        Program.click(World.ui("UI_Hall(Clone)/RoomBtn"));
-        Assert.True(World.run(() => true.Equals(World.lua("StateMainMenu.inRoom"))));
+        toRoom();
         Assert.Equal("127.0.0.1:" + World.server.RoomPort, Globals.room_address);
 
         World.server.DropLinks();
