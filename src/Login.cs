@@ -112,6 +112,12 @@ public class Login : MonoBehaviour
 
         WWW login_gateway = new WWW(Globals._url, form.data,Globals.cookies);
 		yield return login_gateway;
+        if (!string.IsNullOrEmpty(login_gateway.error))
+        {
+            SampleDebuger.LogError("Error gateway request: " + login_gateway.error);
+            loginFailTips();
+            yield break;
+        }
         UMessage msg = UMessage.ParseHttp(login_gateway.bytes, login_gateway.bytes.Length);
         if (msg.MsgCmd == (byte)MsgType.MsgError) {
             SampleDebuger.LogError("Login.RequestEnterGateway: error 登陆失败 account: " + Globals.account);

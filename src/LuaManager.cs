@@ -108,10 +108,11 @@ public sealed class LuaManager
             loadLuaFileOnInitial();
             if (flag)
             {
-                // A copy: loading a file adds to the list.
+                // A copy: each file leaves the list and is recorded again once it has run.
                 foreach (KeyValuePair<string, string> pair in new List<KeyValuePair<string, string>>(loadedOptionLuaFileList))
                 {
-                    loadOptionalLuaFile(pair.Value);
+                    loadedOptionLuaFileList.Remove(pair.Key);
+                    loadOptionalLuaFile(pair.Key);
                 }
             }
             else
@@ -132,9 +133,9 @@ public sealed class LuaManager
         var reader = new BinaryReader(fs);
         var buffer = reader.ReadBytes((int)fs.Length);
         var str = System.Text.Encoding.UTF8.GetString(buffer);
-        mgr.DoString(str);
         reader.Close();
         fs.Close();
+        mgr.DoString(str);
     }
 
     /// <summary>

@@ -26,6 +26,7 @@ public class PressButton : Selectable, IPointerDownHandler, IPointerUpHandler
     [SerializeField]
     public ButtonPressEvent onPress = new ButtonPressEvent();
 
+    private bool _pressed;
 
     public override void OnPointerDown(PointerEventData eventData)
     {
@@ -37,6 +38,7 @@ public class PressButton : Selectable, IPointerDownHandler, IPointerUpHandler
 
         base.OnPointerDown(eventData);
 
+        _pressed = true;
         UISystemProfilerApi.AddMarker("PressButton.onPress", this);
         onPress.Invoke(true);
     }
@@ -46,12 +48,25 @@ public class PressButton : Selectable, IPointerDownHandler, IPointerUpHandler
         if (eventData.button != PointerEventData.InputButton.Left)
             return;
 
-        if (!IsActive() || !IsInteractable())
+        // A press already reported is released even if the button was turned off meanwhile.
+        if (!_pressed && (!IsActive() || !IsInteractable()))
             return;
 
         base.OnPointerUp(eventData);
 
+        _pressed = false;
         UISystemProfilerApi.AddMarker("PressButton.onPress", this);
         onPress.Invoke(false);
+    }
+
+    protected override void OnDisable()
+    {
+        base.OnDisable();
+        // Hidden while held: no pointer up will reach it, so the release is reported here.
+        if (_pressed)
+        {
+            _pressed = false;
+            onPress.Invoke(false);
+        }
     }
 }

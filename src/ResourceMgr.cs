@@ -50,11 +50,14 @@ public static class ResourceMgr
         int pos = resPath.LastIndexOf('/');
         string spName = resPath.Substring(pos + 1);
         string atlasPath = resPath.Substring(0, pos).ToLower();
-        // A cached atlas answers at once. The indexer throws KeyNotFoundException if the sprite is
-        // not in it.
+        // A cached atlas answers at once; a sprite not in it is reported as on the first load.
         if (atlasCache.TryGetValue(atlasPath, out sprites))
         {
-            fn(sprites[spName]);
+            Sprite cached;
+            if (sprites.TryGetValue(spName, out cached))
+                fn(cached);
+            else
+                SampleDebuger.LogError("ResourceMgr.loadSpriteAsync: spName: " + spName + " not in resPath: " + UI_ATLAS_PATH + atlasPath);
             return;
         }
 

@@ -44,14 +44,14 @@ public class TimerProxy
     }
 
     /// <summary>
-    /// Before removal, runs the handler once if a one-shot is still pending or a repeating timer is
-    /// due within half an interval. Example: interval 1000 ms allows 0.5 s.
+    /// Before removal, runs the handler once if a started one-shot is still pending or a started
+    /// repeating timer is due within half an interval. Example: interval 1000 ms allows 0.5 s.
     /// </summary>
     public void clear()
     {
         float curServerTick = TimerHeap.unTick;
         float misTime = timer.UnNextTick - curServerTick;
-        if (misTime > 0)
+        if (active && misTime > 0)
         {
             if (_interval == 0)
             {

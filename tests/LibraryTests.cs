@@ -91,6 +91,10 @@ public class LibraryTests : IDisposable
         Assert.True(World.run(() => World.logged("spName: B not in resPath")));
         ResourceMgr.loadSpriteAsync(atlas + "/A", (Sprite s) => answers++);
         Assert.Equal(1, answers);
+        // From the cached atlas too.
+        ResourceMgr.loadSpriteAsync(atlas + "/C", (Sprite s) => answers++);
+        Assert.True(World.logged("spName: C not in resPath"));
+        Assert.Equal(1, answers);
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+extern alias server;
 // Jobs 1 to 4 and 10: login online, login failure, offline mode, hall entry, the gateway upkeep.
 using System;
 using Net;
@@ -47,6 +48,44 @@ public class LoginTests : IDisposable
         Assert.True(World.run(() => World.inScene("Hall") && null != World.ui("UI_Hall(Clone)")));
     }
 
+    /// <summary>
+    /// A port that was free a moment ago: the system's own pick, here above 32767.
+    /// </summary>
+    static int freePort()
+    {
+        System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        free.Start();
+        int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+        free.Stop();
+        return port;
+    }
+
+    [Fact]
+    public void AFailedGatewayRequestOffersTheRetryToo()
+    {
+        Globals._url = "http://127.0.0.1:" + freePort() + "/";
+        // Answers the login, then breaks off its answer to the gateway request.
+        System.Net.HttpListener http = new System.Net.HttpListener();
+        http.Prefixes.Add(Globals._url);
+        http.Start();
+        System.Threading.Tasks.Task.Run(() =>
+        {
+            System.Net.HttpListenerContext login = http.GetContext();
+            login.Response.AppendHeader("Set-Cookie", "sid=1");
+            login.Response.Close(server::GameServer.Wire.Pack(1, new usercmd.RetLoginMsg { AccID = 1, Name = "n" }), false);
+            System.Net.HttpListenerResponse gateway = http.GetContext().Response;
+            gateway.ContentLength64 = 100;
+            gateway.OutputStream.Write(new byte[4]);
+            gateway.Abort();
+        });
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Login");
+        World.frames(2);
+        Program.click(World.buttons["LoginBtn"].gameObject);
+        Assert.True(World.run(() => null != World.ui("UI_ConfirmBox(Clone)")));
+        Assert.True(World.logged("Error gateway request"));
+        http.Close();
+    }
+
     [Fact]
     public void AnErrorReplyToTheLoginOffersTheRetryToo()
     {
@@ -63,6 +102,25 @@ public class LoginTests : IDisposable
         finally
         {
             Globals._Md5Key = key;
+        }
+    }
+
+    [Fact]
+    public void AGatewayOnAHighPortIsReached()
+    {
+        int port = freePort();
+        Assert.True(port > 32767);
+        server::GameServer.Server high = new server::GameServer.Server("http://127.0.0.1:0/", port, 0, TimeSpan.FromMinutes(1), TimeSpan.FromMilliseconds(33));
+        high.Start();
+        try
+        {
+            Globals._url = high.HttpUrl;
+            World.toHall();
+            Assert.Equal("127.0.0.1:" + port, Globals.gateway_address);
+        }
+        finally
+        {
+            high.Stop();
         }
     }
 

@@ -48,7 +48,7 @@ public class LuaTests : IDisposable
 
         Directory.CreateDirectory(Path.Combine(World.dataPath, "scr", "ol"));
         File.WriteAllText(Path.Combine(World.dataPath, "scr", "ol", "opt.lua"),
-            "Opt = { n = 2 }\nfunction Opt.add(self, x) return self.n + x end\nfunction Opt.twice(x) return x * 2 end\n");
+            "Opt = { n = 2 }\nfunction Opt.add(self, x) return self.n + x end\nfunction Opt.twice(x) return x * 2 end\nLoads = (Loads or 0) + 1\n");
         Assert.True(lua.loadOptionalLuaFile("opt.lua"));
         Assert.False(lua.loadOptionalLuaFile("missing.lua"));
         Assert.Equal(42.0, lua.callFunction("Opt.twice", 21)[0]);
@@ -59,10 +59,14 @@ public class LuaTests : IDisposable
         lua.luaGC();
         Assert.Equal(2.0, lua.callFunction("Opt.twice", 1)[0]);
 
-        // Asked to, a rebuilt state runs the optional scripts again.
+        // Asked to, a rebuilt state runs the optional scripts again, each once every time.
         lua.Destroy();
         lua.reloadLua(true);
         Assert.Equal(2.0, lua.callFunction("Opt.twice", 1)[0]);
+        lua.Destroy();
+        lua.reloadLua(true);
+        Assert.Equal(1.0, lua.mgr.lua.GetObject("Loads"));
+        Assert.False(World.logged("Catch a error"));
         lua.Destroy();
         Assert.Null(LuaManager.getInstance().mgr);
         Assert.Null(LuaManager.getInstance().callFunction("Opt.twice", 1));
@@ -219,20 +223,8 @@ public class LuaTests : IDisposable
     public void ARoomThatClosesRightAfterItsAnswerIsADrop()
     {
         World.toHall();
-        System.Net.Sockets.TcpListener room = null;
-        // TcpRoomConnection reads the port as a short.
-        for (int port = 27500; null == room; port++)
-        {
-            try
-            {
-                room = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, port);
-                room.Start();
-            }
-            catch (System.Net.Sockets.SocketException)
-            {
-                room = null;
-            }
-        }
+        System.Net.Sockets.TcpListener room = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        room.Start();
         UMessage answer = UMessagePool.Instance.getMsg();
         answer.WriteHead(63);
         answer.WriteProto(new usercmd.GatePlayerData { UserId = 1, Name = "n", Model = 1 });
@@ -245,6 +237,42 @@ public class LuaTests : IDisposable
         Globals.room_address = room.LocalEndpoint.ToString();
         LSingleton<TcpHelper>.Instance.ConnectServer(EConnectType.Room);
         Assert.True(World.run(() => null != World.ui("UI_WarningBox(Clone)")));
+        room.Stop();
+    }
+
+    [Fact]
+    public void ARoomOnAHighPortReadsAnEmptyBodyAndAHeaderInTwoParts()
+    {
+        World.toHall();
+        mgr.DoString("NetManager.register(63, function() StateMainMenu.inRoom = true end)");
+        System.Net.Sockets.TcpListener room = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        room.Start();
+        Assert.True(((System.Net.IPEndPoint)room.LocalEndpoint).Port > 32767);
+        UMessage answer = UMessagePool.Instance.getMsg();
+        answer.WriteHead(63);
+        answer.WriteProto(new usercmd.GatePlayerData { UserId = 1, Name = "n", Model = 1 });
+        byte[] packet = answer.Buffer[0..answer.Length];
+        // An empty body, then a header in two parts; a thread of its own, as the pool runs the
+        // link.
+        new System.Threading.Thread(() =>
+        {
+            System.Net.Sockets.NetworkStream stream = room.AcceptTcpClient().GetStream();
+            try
+            {
+                stream.Write(new byte[] { 0, 0, 70, 0 });
+                System.Threading.Thread.Sleep(100);
+                stream.Write(packet, 0, 2);
+                System.Threading.Thread.Sleep(100);
+                stream.Write(packet, 2, packet.Length - 2);
+            }
+            catch (IOException)
+            {
+            }
+        }).Start();
+        Globals.room_address = room.LocalEndpoint.ToString();
+        LSingleton<TcpHelper>.Instance.ConnectServer(EConnectType.Room);
+        Assert.True(World.run(() => true.Equals(World.lua("StateMainMenu.inRoom"))));
+        Assert.False(World.logged("server close the socket"));
         room.Stop();
     }
 

@@ -119,6 +119,15 @@ public class WidgetTests : IDisposable
         tick(3f);
         proxy.clear();
         Assert.Equal((2, 1, 6), (near, far, calls));
+
+        // Stopped, or never started: clear runs nothing.
+        proxy.startTimer();
+        proxy.resetTimer(0);
+        proxy.clear();
+        TimerProxy idle = null;
+        TimerProxy.Start(ref idle, 1000, 0, () => calls++, false);
+        idle.clear();
+        Assert.Equal(6, calls);
     }
 
     [Fact]
@@ -302,6 +311,16 @@ public class WidgetTests : IDisposable
         btn.interactable = false;
         Program.press(btn.gameObject, Vector2.zero, true);
         Assert.Equal(new[] { true, false }, pressed);
+
+        // Turned off or hidden while held: the release is still reported.
+        btn.interactable = true;
+        Program.press(btn.gameObject, Vector2.zero, true);
+        btn.interactable = false;
+        Program.press(btn.gameObject, Vector2.zero, false);
+        btn.interactable = true;
+        Program.press(btn.gameObject, Vector2.zero, true);
+        btn.gameObject.SetActive(false);
+        Assert.Equal(new[] { true, false, true, false, true, false }, pressed);
     }
 
     [Fact]

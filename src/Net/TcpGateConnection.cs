@@ -30,8 +30,7 @@ namespace Net
 				return;
 			}
 			string hostName = array[0];
-			// The port is parsed as a short, so values above 32767 throw here.
-			short port = Convert.ToInt16(array[1]);
+			ushort port = Convert.ToUInt16(array[1]);
 			IPAddress iPAddres = this.getIPAddres(hostName);
 			if (iPAddres == null)
 			{

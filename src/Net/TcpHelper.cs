@@ -51,17 +51,20 @@ namespace Net
 		}
 
 		/// <summary>
-		/// Creates the queue for a type on first use.
+		/// Creates the queue for a type on first use, under the lock Update takes.
 		/// </summary>
 		public void EnqueueStateCallbk(int type, OnSocketCallback callback)
 		{
-			Queue<OnSocketCallback> queue;
-			if (!this.netStateCallbackQue.TryGetValue(type, out queue))
+			lock (this.lockNetStateCallbkQue[type])
 			{
-				queue = new Queue<OnSocketCallback>();
-				this.netStateCallbackQue[type] = queue;
+				Queue<OnSocketCallback> queue;
+				if (!this.netStateCallbackQue.TryGetValue(type, out queue))
+				{
+					queue = new Queue<OnSocketCallback>();
+					this.netStateCallbackQue[type] = queue;
+				}
+				queue.Enqueue(callback);
 			}
-			queue.Enqueue(callback);
 		}
 
 		public TcpConnection GetTcpConnection(int type)

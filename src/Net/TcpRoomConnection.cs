@@ -32,7 +32,7 @@ namespace Net
 				return;
 			}
 			string hostName = array[0];
-			short port = Convert.ToInt16(array[1]);
+			ushort port = Convert.ToUInt16(array[1]);
 			System.Net.IPAddress iPAddres = this.getIPAddres(hostName);
 			if (iPAddres == null)
 			{

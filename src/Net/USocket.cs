@@ -23,10 +23,10 @@ namespace Net
         /// </summary>
         public int type;
         //接收数据缓冲区
-        public const int BUFFER_LENGTH = 65536;
+        public const int BUFFER_LENGTH = 65535 + 4;
         /// <summary>
-        /// Holds one whole packet, header plus body, so a body longer than BUFFER_LENGTH minus
-        /// HEAD_SIZE cannot fit.
+        /// Holds one whole packet, header plus body: the header's two length bytes allow a body of
+        /// at most 65535 bytes.
         /// </summary>
         private byte[] receiveBuffer;
 
@@ -112,9 +112,16 @@ namespace Net
         }
         void poolSendArgs(SocketAsyncEventArgs pArgs)
         {
-            lock (sendArgsPool)
+            Stack<SocketAsyncEventArgs> pool = sendArgsPool;
+            // After Dispose there is no pool: args whose send completes late are released instead.
+            if (pool == null)
             {
-                sendArgsPool.Push(pArgs);
+                pArgs.Dispose();
+                return;
+            }
+            lock (pool)
+            {
+                pool.Push(pArgs);
             }
         }
         /// <summary>
@@ -262,7 +269,7 @@ namespace Net
             catch (System.Exception err)
             {
                 UnityEngine.Debug.LogError("err = " + err);
-                lock (TcpHelper.Instance.lockExecCallbkQue[type])
+                lock (TcpHelper.Instance.lockNetStateCallbkQue[type])
                 {
                     if (OnError != null)
                     {
@@ -359,8 +366,9 @@ namespace Net
             if (!socket.ReceiveAsync(recvArgs))
             {
                 SampleDebuger.Log("异步接收 转 同步接收处理.");
-                // A closed or failed link completes at once too: it is handled as the event would be.
-                if (recvArgs.SocketError != SocketError.Success || recvArgs.BytesTransferred == 0)
+                // A closed or failed link, or a part of the header, completes at once too: it is
+                // handled as the event would be.
+                if (recvArgs.SocketError != SocketError.Success || recvArgs.BytesTransferred < HEAD_SIZE)
                 {
                     socket_recv_process(this, recvArgs);
                     return;
@@ -417,6 +425,7 @@ namespace Net
                     else
                     {
                         SampleDebuger.LogError("error = " + e.LastOperation);
+                        SocketClose();
                         lock (TcpHelper.Instance.lockNetStateCallbkQue[type])
                         {
                             if (onConnectFail != null)
@@ -432,8 +441,8 @@ namespace Net
                     if (e.SocketError == SocketError.Success) //正常接收数据包,内容不为零
                     {
                         // Zero bytes with Success means the peer closed the connection in an
-                        // orderly way.
-                        if (e.BytesTransferred == 0)
+                        // orderly way, unless an empty body was asked for.
+                        if (e.BytesTransferred == 0 && (isProcessHeader || readLen > 0))
                         {
                             Dispose();
                             SampleDebuger.Log("recv 0 bytes buffer, server close the socket");
@@ -443,6 +452,15 @@ namespace Net
 
                         if (isProcessHeader) //处理包头
                         {
+                            // A header split across segments: the rest of it is read first.
+                            int headRead = e.Offset + e.BytesTransferred;
+                            if (headRead < HEAD_SIZE)
+                            {
+                                e.SetBuffer(receiveBuffer, headRead, HEAD_SIZE - headRead);
+                                if (!socket.ReceiveAsync(e))
+                                    socket_recv_process(this, e);
+                                break;
+                            }
                             // The header is parsed here, and only after the completion, because
                             // ReceiveAsync returned before the data arrived.
                             msgLeng = getMsgLeng(receiveBuffer); // 获取包头
@@ -494,6 +512,13 @@ namespace Net
             {
                 case SocketAsyncOperation.Send: //发送成功，
                     UMessagePool.Instance.putMsg(e.UserToken as UMessage);
+                    // A failed send drops the link as a failed receive does; the client's own close
+                    // is no drop.
+                    if (e.SocketError != SocketError.Success && e.SocketError != SocketError.OperationAborted)
+                    {
+                        Dispose();
+                        TcpHelper.Instance.pushGameMsg(null, (ushort)10011, type, false);
+                    }
                     break;
                 case SocketAsyncOperation.Disconnect: //连接异常
 
@@ -506,8 +531,8 @@ namespace Net
                     SampleDebuger.LogError("unhandle operation result" + e.LastOperation);
                     break;
             }
-            // Every completion, including failed ones, returns the args to the pool. If Dispose
-            // has already cleared the pool, this throws inside the completion.
+            // Every completion, including failed ones, returns the args to the pool, or releases
+            // them once Dispose has cleared it.
             poolSendArgs(e); //放回对象池
         }
 

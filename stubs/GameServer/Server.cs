@@ -124,7 +124,7 @@ namespace GameServer
             return listener;
         }
 
-        /// <summary>Port 0 tries 20000..32767 from a random one on (the client parses an Int16).</summary>
+        /// <summary>Port 0 tries 20000..32767 from a random one on.</summary>
         static T OnPort<T>(int port, Func<int, T> open)
         {
             for (int i = 0, start = Random.Shared.Next(12768); port == 0 && i < 12768; i++)
