@@ -219,22 +219,33 @@ public class LuaTests : IDisposable
         Assert.False(World.logged("Gateway断开"));
     }
 
+    /// <summary>
+    /// A room of the test's own on a port the system picks, with the room link pointed at it, and
+    /// the room login answer it can send.
+    /// </summary>
+    static System.Net.Sockets.TcpListener ownRoom(out byte[] answer)
+    {
+        System.Net.Sockets.TcpListener room = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        room.Start();
+        Globals.room_address = room.LocalEndpoint.ToString();
+        UMessage msg = UMessagePool.Instance.getMsg();
+        msg.WriteHead(63);
+        msg.WriteProto(new usercmd.GatePlayerData { UserId = 1, Name = "n", Model = 1 });
+        answer = msg.Buffer[0..msg.Length];
+        return room;
+    }
+
     [Fact]
     public void ARoomThatClosesRightAfterItsAnswerIsADrop()
     {
         World.toHall();
-        System.Net.Sockets.TcpListener room = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-        room.Start();
-        UMessage answer = UMessagePool.Instance.getMsg();
-        answer.WriteHead(63);
-        answer.WriteProto(new usercmd.GatePlayerData { UserId = 1, Name = "n", Model = 1 });
-        byte[] packet = answer.Buffer[0..answer.Length];
+        byte[] packet;
+        System.Net.Sockets.TcpListener room = ownRoom(out packet);
         System.Threading.Tasks.Task.Run(() =>
         {
             using (System.Net.Sockets.TcpClient client = room.AcceptTcpClient())
                 client.GetStream().Write(packet, 0, packet.Length);
         });
-        Globals.room_address = room.LocalEndpoint.ToString();
         LSingleton<TcpHelper>.Instance.ConnectServer(EConnectType.Room);
         Assert.True(World.run(() => null != World.ui("UI_WarningBox(Clone)")));
         room.Stop();
@@ -245,13 +256,9 @@ public class LuaTests : IDisposable
     {
         World.toHall();
         mgr.DoString("NetManager.register(63, function() StateMainMenu.inRoom = true end)");
-        System.Net.Sockets.TcpListener room = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-        room.Start();
+        byte[] packet;
+        System.Net.Sockets.TcpListener room = ownRoom(out packet);
         Assert.True(((System.Net.IPEndPoint)room.LocalEndpoint).Port > 32767);
-        UMessage answer = UMessagePool.Instance.getMsg();
-        answer.WriteHead(63);
-        answer.WriteProto(new usercmd.GatePlayerData { UserId = 1, Name = "n", Model = 1 });
-        byte[] packet = answer.Buffer[0..answer.Length];
         // An empty body, then a header in two parts; a thread of its own, as the pool runs the
         // link.
         new System.Threading.Thread(() =>
@@ -269,7 +276,6 @@ public class LuaTests : IDisposable
             {
             }
         }).Start();
-        Globals.room_address = room.LocalEndpoint.ToString();
         LSingleton<TcpHelper>.Instance.ConnectServer(EConnectType.Room);
         Assert.True(World.run(() => true.Equals(World.lua("StateMainMenu.inRoom"))));
         Assert.False(World.logged("server close the socket"));
