@@ -153,8 +153,8 @@ public class PVPMsgHelper : CombatMsgHelper
 
     public override void destroy()
     {
-        LSingleton<TcpHelper>.Instance.DoRegisterMsg(EConnectType.Room, (ushort)SceneCmd.BeginGame);
-        LSingleton<TcpHelper>.Instance.DoRegisterMsg(EConnectType.Room, (ushort)SceneCmd.RetPlayResult);
+        LSingleton<TcpHelper>.Instance.UnregisterMsg(EConnectType.Room, (ushort)SceneCmd.BeginGame);
+        LSingleton<TcpHelper>.Instance.UnregisterMsg(EConnectType.Room, (ushort)SceneCmd.RetPlayResult);
     }
 
     /// <summary>

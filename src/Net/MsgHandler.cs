@@ -12,8 +12,8 @@ namespace Net
 
 		public void Init()
 		{
-			Http.instance.RegistMsg((ushort)MsgType.ReqIntoFRoom, new Http.OnHttpCallback(this.OnRetIntoRoom));
-			LSingleton<TcpHelper>.Instance.RegisterMsg(EConnectType.World, (ushort)GatewayCmd.GErrorMsg, new OnMessageCallback(this.OnGateWayError));
+			Http.instance.RegistMsg((ushort)MsgType.ReqIntoFRoom, this.OnRetIntoRoom);
+			LSingleton<TcpHelper>.Instance.RegisterMsg(EConnectType.World, (ushort)GatewayCmd.GErrorMsg, this.OnGateWayError);
 		}
 
 		/// <summary>

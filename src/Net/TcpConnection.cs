@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
-using System.Runtime.CompilerServices;
 using LuaInterface;
 using UnityEngine;
 
@@ -35,8 +34,8 @@ namespace Net
 		/// </summary>
 		public virtual void Init()
 		{
-			this.RegisterMsg(TcpConnection.luaMessageID, new OnMessageCallback(TcpConnection.ReceiveViaLua));
-			this.RegisterMsg(TcpConnection.resumeMessageID, new OnMessageCallback(this.ResumeGame));
+			this.RegisterMsg(TcpConnection.luaMessageID, TcpConnection.ReceiveViaLua);
+			this.RegisterMsg(TcpConnection.resumeMessageID, this.ResumeGame);
 		}
 
 		public virtual void ConnectServer()
@@ -117,7 +116,7 @@ namespace Net
 			this.callbackDict[cmdId] = callback;
 		}
 
-		public void DoRegisterMsg(ushort cmdId)
+		public void UnregisterMsg(ushort cmdId)
 		{
 			this.callbackDict.Remove(cmdId);
 		}
@@ -136,9 +135,9 @@ namespace Net
 					return result;
 				}
 			}
-			catch (Exception exception_)
+			catch (Exception e)
 			{
-				SampleDebuger.LogError(exception_);
+				SampleDebuger.LogError(e);
 			}
 			return null;
 		}
@@ -172,27 +171,27 @@ namespace Net
 					if (LSingleton<TcpHelper>.Instance.executeCallbackQue.TryGetValue(this.type, out queue))
 					{
 						int count = queue.Count;
-						int num;
+						int take;
 						if (count > 20)
 						{
-							num = 20;
+							take = 20;
 						}
 						else if (count > 10)
 						{
-							num = 10;
+							take = 10;
 						}
 						else if (queue.Count > 5)
 						{
-							num = 5;
+							take = 5;
 						}
 						else
 						{
-							num = count;
+							take = count;
 						}
-						while (num > 0)
+						while (take > 0)
 						{
 							this.curCallbackQueue.Enqueue(queue.Dequeue());
-							num--;
+							take--;
 						}
 					}
 				}
@@ -204,10 +203,10 @@ namespace Net
 				OnSocketCallback onSocketCallback = null;
 				lock (LSingleton<TcpHelper>.Instance.lockNetStateCallbkQue[this.type])
 				{
-					Queue<OnSocketCallback> queue2;
-					if (LSingleton<TcpHelper>.Instance.netStateCallbackQue.TryGetValue(this.type, out queue2) && queue2.Count > 0)
+					Queue<OnSocketCallback> stateQueue;
+					if (LSingleton<TcpHelper>.Instance.netStateCallbackQue.TryGetValue(this.type, out stateQueue) && stateQueue.Count > 0)
 					{
-						onSocketCallback = queue2.Dequeue();
+						onSocketCallback = stateQueue.Dequeue();
 					}
 				}
 				if (onSocketCallback != null)

@@ -1,6 +1,5 @@
 using System;
 using System.Net;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace Net
@@ -13,31 +12,28 @@ namespace Net
 		public override void Init()
 		{
 			base.Init();
-			this.type = 1;
-			this.RegisterMsg(2, new OnMessageCallback(this.OnPlayerGatewayLogin));
-			this.RegisterMsg(14, new OnMessageCallback(this.OnPlayerGatewayLoginRet));
+			this.type = EConnectType.World;
+			this.RegisterMsg((ushort)usercmd.GatewayCmd.GUserLogin, this.OnPlayerGatewayLogin);
+			this.RegisterMsg((ushort)usercmd.GatewayCmd.GPlayerData, this.OnPlayerGatewayLoginRet);
 		}
 
 		public override void ConnectServer()
 		{
-			string[] array = Globals.gateway_address.Split(new char[]
-			{
-				':'
-			});
-			if (array.Length != 2)
+			string[] address = Globals.gateway_address.Split(':');
+			if (address.Length != 2)
 			{
 				SampleDebuger.LogError("读取网关地址错误: " + Globals.gateway_address);
 				return;
 			}
-			string hostName = array[0];
-			ushort port = Convert.ToUInt16(array[1]);
-			IPAddress iPAddres = this.getIPAddres(hostName);
-			if (iPAddres == null)
+			string hostName = address[0];
+			ushort port = Convert.ToUInt16(address[1]);
+			IPAddress ipAddress = this.getIPAddres(hostName);
+			if (ipAddress == null)
 			{
 				return;
 			}
-			IPEndPoint ipEndPoint = new IPEndPoint(iPAddres, (int)port);
-			this.AsyncConnectToServer(ipEndPoint, 1, new OnSocketCallback(this.OnGatewayConnect), new OnSocketCallback(this.OnGatewayConnectFail));
+			IPEndPoint ipEndPoint = new IPEndPoint(ipAddress, port);
+			this.AsyncConnectToServer(ipEndPoint, EConnectType.World, this.OnGatewayConnect, this.OnGatewayConnectFail);
 		}
 
 		private void OnGatewayConnect()
@@ -45,7 +41,7 @@ namespace Net
 			SampleDebuger.Log("连接网关成功");
 			// Queues command 2 locally with a null message. OnPlayerGatewayLogin then sends the
 			// login request on the next Update, and putMsg ignores the null.
-			LSingleton<TcpHelper>.Instance.pushGameMsg(null, 2, 1, false);
+			LSingleton<TcpHelper>.Instance.pushGameMsg(null, (ushort)usercmd.GatewayCmd.GUserLogin, EConnectType.World, false);
 			// The heartbeat object is created only on a normal connect. A resume reconnect just
 			// clears the flag.
 			if (!this.inResumeGame)
@@ -65,15 +61,15 @@ namespace Net
 
 		private void OnPlayerGatewayLogin(UMessage msg)
 		{
-			UMessage msg2 = UMessagePool.Instance.getMsg();
-			msg2.WriteHead(2);
+			UMessage loginMsg = UMessagePool.Instance.getMsg();
+			loginMsg.WriteHead((ushort)usercmd.GatewayCmd.GUserLogin);
 			usercmd.GateUserLogin gateUserLogin = new usercmd.GateUserLogin();
-			gateUserLogin.id = Convert.ToUInt64(Globals.charId);
+			gateUserLogin.id = Globals.charId;
 			gateUserLogin.name = Globals.charName;
 			gateUserLogin.key = Globals.gateway_login_key;
 			gateUserLogin.IsUdp = false;
-			msg2.WriteProto<usercmd.GateUserLogin>(gateUserLogin);
-			this.Send(msg2, false);
+			loginMsg.WriteProto(gateUserLogin);
+			this.Send(loginMsg, false);
 			UMessagePool.Instance.putMsg(msg);
 		}
 
@@ -87,15 +83,7 @@ namespace Net
 			PlayerMgr.Instance.charid = (uint)gatePlayerData.UserId;
 			Globals.charId = gatePlayerData.UserId;
 			Globals.charName = gatePlayerData.Name;
-			SampleDebuger.Log(string.Concat(new object[]
-			{
-				"userid: ",
-				gatePlayerData.UserId,
-				" name: ",
-				gatePlayerData.Name,
-				" model:",
-				gatePlayerData.Model
-			}));
+			SampleDebuger.Log("userid: " + gatePlayerData.UserId + " name: " + gatePlayerData.Name + " model:" + gatePlayerData.Model);
 			if (Globals.offlineMode)
 			{
 				Globals.offlineMode = false;

@@ -25,17 +25,17 @@ namespace Net
 		/// </summary>
 		public void Init()
 		{
-			this.lockExecCallbkQue[1] = new object();
-			this.lockExecCallbkQue[2] = new object();
-			this.lockNetStateCallbkQue[1] = new object();
-			this.lockNetStateCallbkQue[2] = new object();
+			this.lockExecCallbkQue[EConnectType.World] = new object();
+			this.lockExecCallbkQue[EConnectType.Room] = new object();
+			this.lockNetStateCallbkQue[EConnectType.World] = new object();
+			this.lockNetStateCallbkQue[EConnectType.Room] = new object();
 			this.tcpConnections.Clear();
-			TcpConnection tcpConnection = new TcpGateConnection();
-			tcpConnection.Init();
-			this.tcpConnections.Add(1, tcpConnection);
-			TcpConnection tcpConnection2 = new TcpRoomConnection();
-			tcpConnection2.Init();
-			this.tcpConnections.Add(2, tcpConnection2);
+			TcpConnection gateConnection = new TcpGateConnection();
+			gateConnection.Init();
+			this.tcpConnections.Add(EConnectType.World, gateConnection);
+			TcpConnection roomConnection = new TcpRoomConnection();
+			roomConnection.Init();
+			this.tcpConnections.Add(EConnectType.Room, roomConnection);
 		}
 
 		public void clearExecuteQueue(int type)
@@ -92,12 +92,12 @@ namespace Net
 			}
 		}
 
-		public void DoRegisterMsg(int type, ushort cmdId)
+		public void UnregisterMsg(int type, ushort cmdId)
 		{
 			TcpConnection tcpConnection = this.GetTcpConnection(type);
 			if (tcpConnection != null)
 			{
-				tcpConnection.DoRegisterMsg(cmdId);
+				tcpConnection.UnregisterMsg(cmdId);
 			}
 		}
 
@@ -147,25 +147,17 @@ namespace Net
 		/// </summary>
 		public void Update()
 		{
-			using (Dictionary<int, TcpConnection>.Enumerator enumerator = this.tcpConnections.GetEnumerator())
+			foreach (TcpConnection tcpConnection in this.tcpConnections.Values)
 			{
-				while (enumerator.MoveNext())
-				{
-					KeyValuePair<int, TcpConnection> current = enumerator.Current;
-					current.Value.Update();
-				}
+				tcpConnection.Update();
 			}
 		}
 
 		public void OnDestroy()
 		{
-			using (Dictionary<int, TcpConnection>.Enumerator enumerator = this.tcpConnections.GetEnumerator())
+			foreach (TcpConnection tcpConnection in this.tcpConnections.Values)
 			{
-				while (enumerator.MoveNext())
-				{
-					KeyValuePair<int, TcpConnection> current = enumerator.Current;
-					current.Value.OnDestroy();
-				}
+				tcpConnection.OnDestroy();
 			}
 		}
 
@@ -174,11 +166,11 @@ namespace Net
 		/// </summary>
 		public static bool isErrorMsgId(int type, ushort id)
 		{
-			if (type == 2)
+			if (type == EConnectType.Room)
 			{
-				return 1 == id;
+				return (ushort)usercmd.SceneCmd.ErrorMsg == id;
 			}
-			return 4 == id;
+			return (ushort)usercmd.MsgType.MsgError == id;
 		}
 	}
 }

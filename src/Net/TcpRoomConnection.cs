@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 
 namespace Net
 {
@@ -14,32 +13,29 @@ namespace Net
 		public override void Init()
 		{
 			base.Init();
-			this.type = 2;
-			this.RegisterMsg(1, new OnMessageCallback(this.OnErrorMsg));
-			this.RegisterMsg(2, new OnMessageCallback(this.OnPlayerSceneLogin));
-			this.RegisterMsg(63, new OnMessageCallback(this.OnRetPlayerLogin));
+			this.type = EConnectType.Room;
+			this.RegisterMsg((ushort)usercmd.SceneCmd.ErrorMsg, this.OnErrorMsg);
+			this.RegisterMsg((ushort)usercmd.SceneCmd.PlayerLogin, this.OnPlayerSceneLogin);
+			this.RegisterMsg((ushort)usercmd.SceneCmd.RetPlayerLogin, this.OnRetPlayerLogin);
 		}
 
 		public override void ConnectServer()
 		{
-			string[] array = Globals.room_address.Split(new char[]
-			{
-				':'
-			});
-			if (array.Length != 2)
+			string[] address = Globals.room_address.Split(':');
+			if (address.Length != 2)
 			{
 				SampleDebuger.LogError("读取网关地址错误: " + Globals.room_address);
 				return;
 			}
-			string hostName = array[0];
-			ushort port = Convert.ToUInt16(array[1]);
-			System.Net.IPAddress iPAddres = this.getIPAddres(hostName);
-			if (iPAddres == null)
+			string hostName = address[0];
+			ushort port = Convert.ToUInt16(address[1]);
+			System.Net.IPAddress ipAddress = this.getIPAddres(hostName);
+			if (ipAddress == null)
 			{
 				return;
 			}
-			System.Net.IPEndPoint ipEndPoint = new System.Net.IPEndPoint(iPAddres, (int)port);
-			this.AsyncConnectToServer(ipEndPoint, 2, new OnSocketCallback(this.OnRoomConnect), new OnSocketCallback(this.OnRoomConnectFail));
+			System.Net.IPEndPoint ipEndPoint = new System.Net.IPEndPoint(ipAddress, port);
+			this.AsyncConnectToServer(ipEndPoint, EConnectType.Room, this.OnRoomConnect, this.OnRoomConnectFail);
 		}
 
 		private void OnRoomConnect()
@@ -47,7 +43,7 @@ namespace Net
 			SampleDebuger.Log("连接房间成功");
 			// As on the gateway, queues command 2 so OnPlayerSceneLogin sends the room login on
 			// the next Update.
-			LSingleton<TcpHelper>.Instance.pushGameMsg(null, 2, 2, false);
+			LSingleton<TcpHelper>.Instance.pushGameMsg(null, (ushort)usercmd.SceneCmd.PlayerLogin, EConnectType.Room, false);
 		}
 
 		private void OnRoomConnectFail()
@@ -63,15 +59,15 @@ namespace Net
 
 		private void OnPlayerSceneLogin(UMessage msg)
 		{
-			UMessage msg2 = UMessagePool.Instance.getMsg();
-			msg2.WriteHead(2);
+			UMessage loginMsg = UMessagePool.Instance.getMsg();
+			loginMsg.WriteHead((ushort)usercmd.SceneCmd.PlayerLogin);
 			usercmd.SceneLogin sceneLogin = new usercmd.SceneLogin();
-			sceneLogin.id = Convert.ToUInt64(Globals.charId);
+			sceneLogin.id = Globals.charId;
 			sceneLogin.name = Globals.charName;
 			sceneLogin.key = Globals.room_login_key;
 			sceneLogin.IsUdp = false;
-			msg2.WriteProto<usercmd.SceneLogin>(sceneLogin);
-			this.Send(msg2, false);
+			loginMsg.WriteProto(sceneLogin);
+			this.Send(loginMsg, false);
 			UMessagePool.Instance.putMsg(msg);
 		}
 
@@ -99,9 +95,9 @@ namespace Net
 			if (this.logined)
 			{
 				this.logined = false;
-				if (!LoadSceneUtil.Instance.isCombatScene() || (CombatModel.curCombatType != 0 && !CombatMgr.instance.CombatOver))
+				if (!LoadSceneUtil.Instance.isCombatScene() || (CombatModel.curCombatType != CombatType.PVE && !CombatMgr.instance.CombatOver))
 				{
-					WarningBox.create("网络异常！请检查您的网络连接", new Action(this.onBreakConnect), "确定");
+					WarningBox.create("网络异常！请检查您的网络连接", this.onBreakConnect, "确定");
 				}
 			}
 		}

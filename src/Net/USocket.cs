@@ -254,8 +254,7 @@ namespace Net
                     }
                 }
                 Dispose();
-                // Message id 10011 is the id queued wherever this class drops the connection.
-                TcpHelper.Instance.pushGameMsg(null, (ushort)10011, type, false);
+                TcpHelper.Instance.pushGameMsg(null, TcpConnection.resumeMessageID, type, false);
             }
         }
         public void SendImmediate(UMessage message)
@@ -334,7 +333,7 @@ namespace Net
                     }
                     else //回到函数消息
                     {
-                        TcpHelper.Instance.pushGameMsg(msg, (ushort)10010, type, false);
+                        TcpHelper.Instance.pushGameMsg(msg, TcpConnection.luaMessageID, type, false);
                     }
                 }
             }
@@ -446,7 +445,7 @@ namespace Net
                         {
                             Dispose();
                             SampleDebuger.Log("recv 0 bytes buffer, server close the socket");
-                            TcpHelper.Instance.pushGameMsg(null, (ushort)10011, type, false);
+                            TcpHelper.Instance.pushGameMsg(null, TcpConnection.resumeMessageID, type, false);
                             break;
                         }
 
@@ -491,7 +490,7 @@ namespace Net
                     {
                         Dispose();
                         SampleDebuger.Log(e.LastOperation + " break: " + e.SocketError);
-                        TcpHelper.Instance.pushGameMsg(null, (ushort)10011, type, false);
+                        TcpHelper.Instance.pushGameMsg(null, TcpConnection.resumeMessageID, type, false);
                     }
 
                     break;
@@ -499,7 +498,7 @@ namespace Net
 
                     SampleDebuger.Log("recv disconnect" + e.LastOperation);
                     Dispose();
-                    TcpHelper.Instance.pushGameMsg(null, (ushort)10011, type, false);
+                    TcpHelper.Instance.pushGameMsg(null, TcpConnection.resumeMessageID, type, false);
                     break;
                 default:
                     SampleDebuger.LogError("未处理的连接状态:" + e.LastOperation);
@@ -517,7 +516,7 @@ namespace Net
                     if (e.SocketError != SocketError.Success && e.SocketError != SocketError.OperationAborted)
                     {
                         Dispose();
-                        TcpHelper.Instance.pushGameMsg(null, (ushort)10011, type, false);
+                        TcpHelper.Instance.pushGameMsg(null, TcpConnection.resumeMessageID, type, false);
                     }
                     break;
                 case SocketAsyncOperation.Disconnect: //连接异常
@@ -525,7 +524,7 @@ namespace Net
                     UMessagePool.Instance.putMsg(e.UserToken as UMessage);
                     SampleDebuger.LogError("Send fail, socket disconnect");
                     Dispose();
-                    TcpHelper.Instance.pushGameMsg(null, (ushort)10011, type, false);
+                    TcpHelper.Instance.pushGameMsg(null, TcpConnection.resumeMessageID, type, false);
                     break;
                 default:
                     SampleDebuger.LogError("unhandle operation result" + e.LastOperation);
