@@ -119,7 +119,7 @@ public class Http : MonoBehaviour
 
                 // Command 4 means the session failed and starts a relogin. Command 0 only shows a
                 // network warning. Neither is passed to a handler.
-                if (4 == msg.MsgCmd)
+                if ((byte)usercmd.MsgType.MsgError == msg.MsgCmd)
                 {
                     SampleDebuger.LogError("消息id: = " + pair.Key + " 失败");
                     reLogin = true;
@@ -155,7 +155,7 @@ public class Http : MonoBehaviour
 
                 // Only C#-handled messages are returned to the pool here; ReceiveViaLua returns
                 // its own message.
-                if (callbackDict.TryGetValue((ushort)msg.MsgCmd, out onMsgCallback))
+                if (callbackDict.TryGetValue(msg.MsgCmd, out onMsgCallback))
                 {
                     // do with c#
                     onMsgCallback(msg);
@@ -199,7 +199,7 @@ public class Http : MonoBehaviour
         if ( string.IsNullOrEmpty(login_result.error) )
 		{
             UMessage reMsg = UMessage.ParseHttp(login_result.bytes, login_result.bytes.Length);
-            if (4 != reMsg.MsgCmd)
+            if ((byte)usercmd.MsgType.MsgError != reMsg.MsgCmd)
             {
                 Globals.cookies.Clear();
                 // The whole cookie set is replaced by the login response's Set-Cookie header.

@@ -70,7 +70,7 @@ public class RobotBehavior : behaviac.Agent
 
         // A first buff of type 1 marks the hero's skill as a cloaking skill, which canSkill
         // checks.
-        if (null != pBuffs && pBuffs.Count > 0 && 1 == pBuffs[0].type)
+        if (null != pBuffs && pBuffs.Count > 0 && BuffConfigData.Cloaking == pBuffs[0].type)
         {
             _isCloakingSkill = true;
         }
@@ -318,12 +318,12 @@ public class RobotBehavior : behaviac.Agent
 
     public bool isEnemyOnAttack()
     {
-        return targetData.curChangeActionState == 21;
+        return targetData.curChangeActionState == ActionType.ATTACK;
     }
 
     public bool isEnemyOnSkill()
     {
-        return targetData.curChangeActionState == 25 && targetData.skillCast.isTargetSkill();
+        return targetData.curChangeActionState == ActionType.SKILL && targetData.skillCast.isTargetSkill();
     }
 
     public bool isEnemyPosputSkill()

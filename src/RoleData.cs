@@ -91,7 +91,7 @@ public class RoleData : ColliderRoot
     /// </summary>
     public bool canAction()
     {
-        return !isDead && !hasBuff(BuffConfigData.Dizzy) && curChangeActionState == 0;
+        return !isDead && !hasBuff(BuffConfigData.Dizzy) && curChangeActionState == ActionType.NULL;
     }
 
     public bool canMove()
@@ -190,9 +190,9 @@ public class RoleData : ColliderRoot
         {
             LockstepMgr.instance.addProjectile(new ProjectileCtrl(this, _actionPos, cfgData.attackDamage, null));
         }
-        if (curChangeActionState != 0 && curChangeActionState != ActionType.DIE && frame >= _actionEndFrame)
+        if (curChangeActionState != ActionType.NULL && curChangeActionState != ActionType.DIE && frame >= _actionEndFrame)
         {
-            curChangeActionState = 0;
+            curChangeActionState = ActionType.NULL;
         }
 
         Vector2d step = Vector2d.zero;
