@@ -74,7 +74,7 @@ public class CombatResMgr
         GameObject prefab;
         if (!_prefabs.TryGetValue(path, out prefab))
             return null;
-        return (GameObject)Object.Instantiate(prefab);
+        return Object.Instantiate(prefab);
     }
 
     public void destroy()

@@ -31,7 +31,7 @@ public class CombatUI : ScreenActionProxy
     {
         ResourceMgr.loadUIAsync(UI_Path, (UnityEngine.Object obj) =>
         {
-            GameObject go = (GameObject)Instantiate(obj as GameObject);
+            GameObject go = Instantiate(obj as GameObject);
             go.transform.SetParent(UIMgr.canvasRoot, false);
             instance = go.GetComponent<CombatUI>();
             callback();

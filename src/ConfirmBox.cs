@@ -65,7 +65,7 @@ public class ConfirmBox
         {
             return;
         }
-        gameObject = (GameObject)GameObject.Instantiate(obj as GameObject);
+        gameObject = GameObject.Instantiate(obj as GameObject);
         gameObject.transform.SetParent(UIMgr.canvasRoot, false);
         content = CommonUtil.findChildText(gameObject, "Content");
         

@@ -53,7 +53,7 @@ public class Login : MonoBehaviour
         form.AddField("ver", System.Uri.EscapeDataString("1"));
         form.AddField("dev", System.Uri.EscapeDataString(SystemInfo.deviceUniqueIdentifier));
         form.AddField("device", System.Uri.EscapeDataString("android"));
-        form.AddField("r", (int)1);
+        form.AddField("r", 1);
         form.AddField("phonetype", System.Uri.EscapeDataString(SystemInfo.deviceModel));
         form.AddField("switchacc", "0");
 

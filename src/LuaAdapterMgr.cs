@@ -16,7 +16,7 @@ public static class LuaAdapterMgr
     {
         ResourceMgr.loadUIAsync(uiName, (Object obj) =>
         {
-            GameObject go = (GameObject)Object.Instantiate(obj as GameObject);
+            GameObject go = Object.Instantiate(obj as GameObject);
             go.transform.SetParent(UIMgr.canvasRoot, false);
             callback.Call(go);
         });
@@ -94,7 +94,7 @@ public static class LuaAdapterMgr
             {
                 Object.Destroy(_heroModel);
             }
-            _heroModel = (GameObject)Object.Instantiate(obj as GameObject);
+            _heroModel = Object.Instantiate(obj as GameObject);
             _heroModel.transform.position = new Vector3((float)posX, 0f, (float)posY);
         });
     }
@@ -106,7 +106,7 @@ public static class LuaAdapterMgr
     {
         ResourceMgr.loadGameObjectAsync(name, (Object obj) =>
         {
-            GameObject inst = (GameObject)Object.Instantiate(obj as GameObject);
+            GameObject inst = Object.Instantiate(obj as GameObject);
             CommonUtil.resetToParent(inst, go);
             loadCallback.Call(inst);
         });

@@ -69,9 +69,7 @@ public sealed class LuaManager
         {
             return null;
         }
-        LuaFunction LoadFunc = mgr.GetLuaFunction(funcName);
-        object[] lm = LoadFunc.Call(args);
-        return lm;
+        return mgr.GetLuaFunction(funcName).Call(args);
     }
 
     public object callObjFunc(string funcName, params object[] args)
@@ -144,16 +142,12 @@ public sealed class LuaManager
     /// </summary>
     public string GetAbsolutePathByDirName(string dirPrefix)
     {
-        string absolutePath = null;
-        absolutePath = Globals.persistentPath + dirPrefix;
-        return absolutePath;
+        return Globals.persistentPath + dirPrefix;
     }
 
     private string getAbsolutePathByDirName(string dirPrefix)
     {
-        string absolutePath = null;
-        absolutePath = Globals.persistentPath + dirPrefix;
-        return absolutePath;
+        return Globals.persistentPath + dirPrefix;
     }
 
     /// <summary>

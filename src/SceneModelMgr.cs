@@ -18,7 +18,7 @@ public class SceneModelMgr : MonoBehaviour
         _loaded = true;
         ResourceMgr.loadGameObjectAsync(modelPath, (Object obj) =>
         {
-            CommonUtil.resetToParent((GameObject)Instantiate(obj as GameObject), gameObject);
+            CommonUtil.resetToParent(Instantiate(obj as GameObject), gameObject);
         });
     }
 }

@@ -223,7 +223,7 @@ public class TimerHeap
     /// </summary>
     public static float getNextTick(uint start)
     {
-        return unTick + 0.001f + (float)start / 1000f;
+        return unTick + 0.001f + start / 1000f;
     }
     #endregion
 }

@@ -44,7 +44,7 @@ public class VersionManager
 
     public float getVersionNum()
     {
-        return (float)version.ToNumber();
+        return version.ToNumber();
     }
 
     public string getVersionUrl()

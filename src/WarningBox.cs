@@ -56,7 +56,7 @@ public class WarningBox
         {
             return;
         }
-        gameObject = (GameObject)GameObject.Instantiate(obj as GameObject);
+        gameObject = GameObject.Instantiate(obj as GameObject);
         // Needs UIMgr.canvasRoot, which is set by CommonUIRoot.
         gameObject.transform.SetParent(UIMgr.canvasRoot, false);
         content = CommonUtil.findChildText(gameObject, "Content");

@@ -22,7 +22,6 @@ public class test : MonoBehaviour {
 
     // Update is called once per frame
     void Update () {
-        var usc = Time.timeScale;
         // Each toggle acts once: it is reset on the same frame, so ticking it in the inspector
         // fires one call.
         if (act)
