@@ -1,5 +1,5 @@
-// Jobs 11 to 13: the PVE fight, the PVP fight over the room link, the robot's tree; then the rules
-// they rest on: setup, frames, the robot's edges and runes.
+// The PVE fight, the PVP fight over the room link, the robot's tree; then the rules they rest on:
+// setup, frames, the robot's edges and runes.
 using System;
 using behaviac;
 using Lockstep;

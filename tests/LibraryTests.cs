@@ -1,5 +1,5 @@
-// Jobs 23 to 29: version, resources, analytics, pools and singletons, lockstep serialization,
-// protocol messages, combat tables.
+// Version, resources, analytics, pools and singletons, lockstep serialization, protocol messages,
+// combat tables.
 using System;
 using System.Collections.Generic;
 using System.IO;

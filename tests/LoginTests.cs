@@ -1,5 +1,5 @@
 extern alias server;
-// Jobs 1 to 4 and 10: login online, login failure, offline mode, hall entry, the gateway upkeep.
+// Login online, login failure, offline mode, hall entry, the gateway upkeep.
 using System;
 using Net;
 using UnityEngine;

@@ -1,6 +1,5 @@
 extern alias server;
-// Jobs 5 to 9: the Lua host, the Lua adapter API, server messages to Lua, HTTP requests, the room
-// link.
+// The Lua host, the Lua adapter API, server messages to Lua, HTTP requests, the room link.
 using System;
 using System.IO;
 using LuaInterface;

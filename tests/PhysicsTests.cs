@@ -1,4 +1,4 @@
-// Job 14: the Physics scene's tips as box A moves through box B; then the shapes' rules through
+// The Physics scene's tips as box A moves through box B; then the shapes' rules through
 // CollisionPair, and the nodes testPhysics leaves out.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
-// Jobs 15 to 22: timers, dialogs, the loading bar, the trailing bar, the joystick, buttons and
-// toggles, the effects, the UI root.
+// Timers, dialogs, the loading bar, the trailing bar, the joystick, buttons and toggles, the
+// effects, the UI root.
 using System;
 using System.Collections.Generic;
 using norravel.matcap;
