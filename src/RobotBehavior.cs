@@ -164,7 +164,7 @@ public class RobotBehavior : behaviac.Agent
         }
         // Aims below the target if it can still move down (2.0 units of room in fixed-point),
         // otherwise above.
-        long dirY = isValidMoveDir(targetData, 0, -1, 131072L) ? -65536L : 65536L;
+        long dirY = isValidMoveDir(targetData, 0, -1, 131072L) ? -FixedMath.One : FixedMath.One;
         int atkTime = _ctrl.getAtkTargetTime(_curAttackIsSkill);
         // Uses maxMoveSpeed, not the current speed, to cover where the target could reach if it
         // starts moving that way.
@@ -185,7 +185,7 @@ public class RobotBehavior : behaviac.Agent
             attackTargetPos();
             return;
         }
-        long dirY = isValidMoveDir(targetData, 0, 1, 131072L) ? 65536L : -65536L;
+        long dirY = isValidMoveDir(targetData, 0, 1, 131072L) ? FixedMath.One : -FixedMath.One;
         int atkTime = _ctrl.getAtkTargetTime(_curAttackIsSkill);
         Vector2d pPos = targetData.pos + new Vector2d(0L, dirY) * targetData.maxMoveSpeed * (atkTime - 400);
         clampPos(ref pPos);
@@ -340,7 +340,7 @@ public class RobotBehavior : behaviac.Agent
     {
         if (x != 0 || y != 0)
         {
-            if (!isValidMoveDir(_data, x, y, 65536L))
+            if (!isValidMoveDir(_data, x, y, FixedMath.One))
             {
                 return behaviac.EBTStatus.BT_FAILURE;
             }
@@ -378,7 +378,7 @@ public class RobotBehavior : behaviac.Agent
         // otherwise down.
         if (_ctrl.curMoveDir == Vector2d.zero)
         {
-            if (isValidMoveDir(_data, 0, 1, 65536L))
+            if (isValidMoveDir(_data, 0, 1, FixedMath.One))
             {
                 pDir = new Vector2(0, 1);
             }
@@ -390,7 +390,7 @@ public class RobotBehavior : behaviac.Agent
         else
         {
             pDir.y = -pDir.y;
-            if (!isValidMoveDir(_data, pDir.x, pDir.y, 65536L))
+            if (!isValidMoveDir(_data, pDir.x, pDir.y, FixedMath.One))
             {
                 return behaviac.EBTStatus.BT_FAILURE;
             }

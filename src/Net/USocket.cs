@@ -23,7 +23,7 @@ namespace Net
         /// </summary>
         public int type;
         //接收数据缓冲区
-        public const int BUFFER_LENGTH = 65535 + 4;
+        public const int BUFFER_LENGTH = 65535 + UMessage.HEAD_SIZE;
         /// <summary>
         /// Holds one whole packet, header plus body: the header's two length bytes allow a body of
         /// at most 65535 bytes.
