@@ -361,21 +361,11 @@ namespace Net
             // previous packet.
             recvArgs.SetBuffer(receiveBuffer, 0, HEAD_SIZE); //设置缓冲区
             // A false return means the data is already in the buffer and no Completed event will
-            // fire, so it is handled inline.
+            // fire, so it is handled here as the event would be.
             if (!socket.ReceiveAsync(recvArgs))
             {
                 SampleDebuger.Log("异步接收 转 同步接收处理.");
-                // A closed or failed link, or a part of the header, completes at once too: it is
-                // handled as the event would be.
-                if (recvArgs.SocketError != SocketError.Success || recvArgs.BytesTransferred < HEAD_SIZE)
-                {
-                    socket_recv_process(this, recvArgs);
-                    return;
-                }
-                msgLeng = getMsgLeng(receiveBuffer); // 获取包头
-                readLen = msgLeng;
-                readMsgBody(index, readLen);
-
+                socket_recv_process(this, recvArgs);
             }
         }
 
@@ -385,23 +375,11 @@ namespace Net
             // The body is written after the header and any bytes already received. Example: with
             // 100 of 272 bytes read, the next read goes to offset 104 for 172 bytes.
             recvArgs.SetBuffer(receiveBuffer, HEAD_SIZE + offset, len);
+            // A read that finished at once goes through the completion handler too, which reads on
+            // until the body is complete; each step shrinks readLen.
             if (!socket.ReceiveAsync(recvArgs))
             {
-                if (recvArgs.SocketError != SocketError.Success || (len > 0 && recvArgs.BytesTransferred == 0))
-                {
-                    socket_recv_process(this, recvArgs);
-                    return;
-                }
-                if (recvArgs.BytesTransferred < len) //若一帧数据包大于缓冲区。
-                {
-                    index += recvArgs.BytesTransferred;
-                    readLen = readLen - recvArgs.BytesTransferred;
-                    // Recurses until the body is complete; each step shrinks readLen.
-                    readMsgBody(index, readLen);
-                    return;
-                }
-                parseMsg();
-                readMsgHeader();
+                socket_recv_process(this, recvArgs);
             }
         }
 
@@ -460,8 +438,7 @@ namespace Net
                                     socket_recv_process(this, e);
                                 break;
                             }
-                            // The header is parsed here, and only after the completion, because
-                            // ReceiveAsync returned before the data arrived.
+                            // The header is parsed here, once all four bytes are in.
                             msgLeng = getMsgLeng(receiveBuffer); // 获取包头
                             readLen = msgLeng;
                             readMsgBody(index, readLen);
