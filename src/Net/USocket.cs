@@ -177,12 +177,9 @@ namespace Net
                 Debug.Log(" error = " + err);
                 // A synchronous failure is queued the same way as an asynchronous one, so the game
                 // sees one path either way.
-                lock (TcpHelper.Instance.lockNetStateCallbkQue[type])
+                if (onConnectFail != null)
                 {
-                    if (onConnectFail != null)
-                    {
-                        TcpHelper.Instance.EnqueueStateCallbk(type, onConnectFail);
-                    }
+                    TcpHelper.Instance.EnqueueStateCallbk(type, onConnectFail);
                 }
             }
         }
@@ -248,10 +245,7 @@ namespace Net
 
                 if (OnError != null)
                 {
-                    lock (TcpHelper.Instance.lockNetStateCallbkQue[type])
-                    {
-                        TcpHelper.Instance.EnqueueStateCallbk(type, OnError);
-                    }
+                    TcpHelper.Instance.EnqueueStateCallbk(type, OnError);
                 }
                 Dispose();
                 TcpHelper.Instance.pushGameMsg(null, TcpConnection.resumeMessageID, type, false);
@@ -268,12 +262,9 @@ namespace Net
             catch (System.Exception err)
             {
                 UnityEngine.Debug.LogError("err = " + err);
-                lock (TcpHelper.Instance.lockNetStateCallbkQue[type])
+                if (OnError != null)
                 {
-                    if (OnError != null)
-                    {
-                        TcpHelper.Instance.EnqueueStateCallbk(type, OnError);
-                    }
+                    TcpHelper.Instance.EnqueueStateCallbk(type, OnError);
                 }
             }
         }
@@ -392,10 +383,7 @@ namespace Net
                 case SocketAsyncOperation.Connect:
                     if (e.SocketError == SocketError.Success)
                     {
-                        lock (TcpHelper.Instance.lockNetStateCallbkQue[type])
-                        {
-                            TcpHelper.Instance.EnqueueStateCallbk(type, onConnect);
-                        }
+                        TcpHelper.Instance.EnqueueStateCallbk(type, onConnect);
                         //开始接收数据
                         readMsgHeader();
                     }
@@ -403,12 +391,9 @@ namespace Net
                     {
                         SampleDebuger.LogError("error = " + e.LastOperation);
                         SocketClose();
-                        lock (TcpHelper.Instance.lockNetStateCallbkQue[type])
+                        if (onConnectFail != null)
                         {
-                            if (onConnectFail != null)
-                            {
-                                TcpHelper.Instance.EnqueueStateCallbk(type, onConnectFail);
-                            }
+                            TcpHelper.Instance.EnqueueStateCallbk(type, onConnectFail);
                         }
                     }
 
